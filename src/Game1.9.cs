@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Xml.Serialization;
 using System.Xml.Linq;
-using XmlHelper;
 using EasyStorage;
 
 namespace GravityFighters

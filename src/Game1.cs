@@ -315,13 +315,8 @@ namespace GravityFighters
             Components.Add(s);
             saveDevice = s;
             // Register events with the save device
-            s.DeviceSelectorCanceled += (sender, e) => e.Response =
-                MessageBoxScreen.SelectStorageDeviceResponse.Decline;
-            s.DeviceDisconnected += delegate
-            {
-                ShowMessage("Disconnected", "The storage device was " +
-                    "disconnected.");
-            };
+            s.DeviceSelectorCanceled += saveDevice_DeviceSelectorCanceled;
+            s.DeviceDisconnected += saveDevice_DeviceDisconnected;
 
             // Finally, prompt for a save device if necessary
             s.PromptForDevice();
