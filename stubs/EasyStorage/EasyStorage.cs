@@ -46,7 +46,7 @@ namespace EasyStorage
     /// </summary>
     public class SharedSaveDevice : IGameComponent, IUpdateable, IAsyncSaveDevice
     {
-        private readonly string root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        private readonly string root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify);
         private bool promptPending;
 
         public bool IsReady { get; private set; }
