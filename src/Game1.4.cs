@@ -287,7 +287,7 @@ namespace GravityFighters
                             // hence the offset of 40.
                             int PixelX = (int)(myShip[i].FrontX + mx - 40);
                             int PixelY = (int)(myShip[i].FrontY + my - 40);
-                            if (myShip[i].DestroyWalls && ColDetect.CollisionMatrix[PixelX / CollisionMatrixScale, PixelY / CollisionMatrixScale] == 1) ColDetect.CollisionMatrix[PixelX, PixelY] = 0;
+                            if (myShip[i].DestroyWalls && ColDetect.CollisionMatrix[PixelX / CollisionMatrixScale, PixelY / CollisionMatrixScale] == 1) ColDetect.CollisionMatrix[PixelX / CollisionMatrixScale, PixelY / CollisionMatrixScale] = 0;
                         }
                     }
                 }

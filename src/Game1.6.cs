@@ -703,7 +703,7 @@ namespace GravityFighters
 
 
                 if (keyboardState.IsKeyDown(Keys.Enter) &&
-                   previousKeyboardState.IsKeyUp(Keys.Escape))
+                   previousKeyboardState.IsKeyUp(Keys.Enter))
                     GameState = "AssignControllers";
 
                 if (gamePadState.IsConnected)
@@ -744,7 +744,7 @@ namespace GravityFighters
 
 
                 if (keyboardState.IsKeyDown(Keys.Enter) &&
-                   previousKeyboardState.IsKeyUp(Keys.Escape))
+                   previousKeyboardState.IsKeyUp(Keys.Enter))
                     GameState = "MainMenu";
 
                 if (gamePadState.IsConnected)

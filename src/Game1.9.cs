@@ -79,14 +79,13 @@ namespace GravityFighters
                             }//start
 
                             // This runs after the start block. It is reached only when the start
-                            // block did not fire, which means fewer than two active profiles. The
-                            // warning shows only when there are none. With exactly one active
-                            // profile, the press is used up with no visible effect.
+                            // block did not fire, which means fewer than two active profiles, and
+                            // then shows the warning.
                             if (gamePadState.Buttons.A == ButtonState.Pressed && JustPressedButton == false && SelectedItem == 5)
                             {
                                 PreviousButton = "A";
                                 JustPressedButton = true;
-                                if (ActiveProfiles.Count < 1)
+                                if (ActiveProfiles.Count < 2)
                                     MenuState = "APWarning";
 
                             }//start error
@@ -1934,16 +1933,14 @@ namespace GravityFighters
             #endregion
             #region APWarning
 
-            // The warning shown when starting with no active profiles returns to the main menu on
-            // any listed button.
+            // The warning shown when starting with fewer than two active profiles returns to the
+            // main menu on any listed button.
             if (MenuState == "APWarning")
             {
 
                 state = Keyboard.GetState();
                 #region GamePads
-                // This loop is bounded by NumberOfPlayers rather than by 3 like the other screens.
-                // The pads polled depend on that value.
-                for (int i = 0; i <= NumberOfPlayers; i++)
+                for (int i = 0; i <= 3; i++)
                 {
 
                     gamePadState = GamePad.GetState((PlayerIndex)i);

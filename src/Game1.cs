@@ -355,7 +355,7 @@ namespace GravityFighters
             myShip[2].Controller = 4;
             myShip[3].Controller = 5;
             // ProfileColors holds 24 entries; indexes used for profile colours must stay within 0
-            // to 23. Some entries repeat, so two indexes can give the same colour.
+            // to 23.
             ProfileColors.Add(new Color(0, 0, 255));
             ProfileColors.Add(new Color(0, 255, 0));
             ProfileColors.Add(new Color(255, 0, 0));
@@ -375,7 +375,7 @@ namespace GravityFighters
             ProfileColors.Add(new Color(128, 128, 0));
             ProfileColors.Add(new Color(128, 0, 128));
             ProfileColors.Add(new Color(100, 0, 128));
-            ProfileColors.Add(new Color(0, 128, 128));
+            ProfileColors.Add(new Color(0, 128, 100));
             ProfileColors.Add(new Color(128, 100, 0));
             ProfileColors.Add(new Color(100, 128, 128));
             ProfileColors.Add(new Color(128, 128, 100));

@@ -540,7 +540,7 @@ namespace GravityFighters
             // IF GROUND COL WITH ONLY REAR PARTS ARE DETECTED WITH ABS ANGLE SMALLER THAN 60 DEG
             // AND NOT ALREADY COLLIDED , AND SPEED IS HIGGER THAN 0.5, THEN BOOST TO THE OPPOSITE DIRECTION
             // BASICALLY IT MAKES A BOOST AND REVERSED FEEL
-            if ((GroundColRearRight || ((GroundColRearLeft) && !GroundColFront)) && !HasCollided && Velocity > 0.5f && Math.Cos(Dir) > 0.5 && vY + gMin > 0)
+            if (((GroundColRearRight || GroundColRearLeft) && !GroundColFront) && !HasCollided && Velocity > 0.5f && Math.Cos(Dir) > 0.5 && vY + gMin > 0)
             {
                 AccelerateY(Velocity, vDir + (float)Math.PI);
                 HasCollided = true;
