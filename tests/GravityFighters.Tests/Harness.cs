@@ -32,14 +32,26 @@ namespace GravityFighters.Tests
             for (int i = 0; i < count; i++) Game.RunOneFrame();
         }
 
-        /// <summary>Holds the keys down for that many frames, then lets them go for one frame.</summary>
-        public void Hold(int frames, params Keys[] keys)
+        /// <summary>Runs frames until the condition holds, at most that many.</summary>
+        public void FrameUntil(Func<bool> condition, int most = 150)
+        {
+            for (int i = 0; i < most && !condition(); i++) Frame();
+        }
+
+        /// <summary>From now on exactly these keys are down.</summary>
+        public void Down(params Keys[] keys)
         {
             List<Keys> down = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             down.Clear();
             down.AddRange(keys);
+        }
+
+        /// <summary>Holds the keys down for that many frames, then lets them go for one frame.</summary>
+        public void Hold(int frames, params Keys[] keys)
+        {
+            Down(keys);
             Frame(frames);
-            down.Clear();
+            Down();
             Frame();
         }
 
