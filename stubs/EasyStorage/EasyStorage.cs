@@ -56,8 +56,8 @@ namespace EasyStorage
 
         public bool Enabled { get { return true; } }
         public int UpdateOrder { get { return 0; } }
-        public event EventHandler<EventArgs> EnabledChanged;
-        public event EventHandler<EventArgs> UpdateOrderChanged;
+        public event EventHandler<EventArgs> EnabledChanged { add { } remove { } }
+        public event EventHandler<EventArgs> UpdateOrderChanged { add { } remove { } }
 
         public void Initialize() { }
 
