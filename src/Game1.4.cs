@@ -343,14 +343,30 @@ namespace GravityFighters
 // ends.
 if (LoadingTimer > 10)
 {
-    // After sorting, SortedProfiles[0] is the leader that the scoring below relies on.
-    SortList(SortedProfiles);
     LoadingTimer = 0;
 
     // The round that brings RoundsPlayed to RoundsPerMatch - 1 ends the match. Last-man-standing
     // mode never ends a match here.
     if (RoundsPlayed >= RoundsPerMatch - 1 && IsLMS == false)
     {
+        // The final round is credited first, so the match is judged with it.
+        //Loop through ships
+        for (int i = 0; i <= NumberOfPlayers; i++)
+        {
+            // Every ship counts the round played, but only a winner of a finished game counts it
+            // as won.
+            myShip[i].TotalRoundsPlayed++;
+            if (myShip[i].HasWon && GameOver) 
+            {
+                myShip[i].TotalRoundsWon++;
+                myShip[i].RoundsWon++;
+            }
+
+        }
+
+        // After sorting, SortedProfiles[0] is the leader that the scoring below relies on.
+        SortList(SortedProfiles);
+
         ChangeMap = true;
         LoadingTimer++;
 
@@ -368,6 +384,8 @@ if (LoadingTimer > 10)
         // team ties the leader's rounds.
         if (NumberOfPlayers == 3)
         {
+            // A draw left by the last match's report is cleared first.
+            MatchDraw = false;
             String p = SortedProfiles[0].Team;
             for (int i = 0; i <= SortedProfiles.Count - 1; i++)
             {
@@ -389,20 +407,6 @@ if (LoadingTimer > 10)
             }
 
             if (!MatchDraw) myShip[j].TotalMatchesWon++;
-
-        }
-
-        //Loop through ships
-        for (int i = 0; i <= NumberOfPlayers; i++)
-        {
-            // Every ship counts the round played, but only a winner of a finished game counts it
-            // as won.
-            myShip[i].TotalRoundsPlayed++;
-            if (myShip[i].HasWon && GameOver) 
-            {
-                myShip[i].TotalRoundsWon++;
-                myShip[i].RoundsWon++;
-            }
 
         }
 

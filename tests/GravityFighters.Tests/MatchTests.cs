@@ -152,6 +152,63 @@ namespace GravityFighters.Tests
             }
         }
 
+        [Fact]
+        public void AMatchSplitOneToOneByItsLastRoundIsADrawInTheReportAndInTheProfiles()
+        {
+            using (Harness h = new Harness())
+            {
+                h.Set("RoundsPerMatch", 2);
+                h.StartMatch(2, "Caves");
+                Ship ace = h.Ships[0], loon = h.Ships[1];
+                ace.Lives = -1;
+                h.Frame(15);
+                loon.Lives = -1;
+                h.Frame(15);
+                Assert.Equal("MatchReport", h.Game.GameState);
+                h.Frame();
+                Assert.True(h.Get<bool>("MatchDraw"));
+                Assert.Equal(new[] { 1, 1 }, new[] { ace.RoundsWon, loon.RoundsWon });
+                Assert.Equal(0, ace.TotalMatchesWon + loon.TotalMatchesWon);
+            }
+        }
+
+        [Fact]
+        public void ADrawnTeamMatchCreditsNobodyAndTheNextTeamMatchCreditsEachWinnerOnce()
+        {
+            using (Harness h = new Harness())
+            {
+                h.Set("RoundsPerMatch", 2);
+                h.StartMatch(4, "Snowy", "Caves");
+                Ship[] ships = h.Ships.ToArray();
+                // Ships 0 and 2 fly for RED, 1 and 3 for BLUE.
+                ships[1].Lives = -1;
+                ships[3].Lives = -1;
+                h.Frame(15);
+                ships[0].Lives = -1;
+                ships[2].Lives = -1;
+                h.Frame(15);
+                Assert.Equal("MatchReport", h.Game.GameState);
+                h.Frame();
+                Assert.True(h.Get<bool>("MatchDraw"));
+                Assert.Equal(new[] { 0, 0, 0, 0 }, ships.Select(s => s.TotalMatchesWon).ToArray());
+
+                h.Press(Keys.Space);
+                h.Frame(40);
+                h.Press(Keys.W);
+                h.Press(Keys.I);
+                h.Press(Keys.Escape);
+                Assert.Equal("GameRunning", h.Game.GameState);
+                for (int round = 0; round < 2; round++)
+                {
+                    ships[1].Lives = -1;
+                    ships[3].Lives = -1;
+                    h.Frame(15);
+                }
+                Assert.Equal("MatchReport", h.Game.GameState);
+                Assert.Equal(new[] { 1, 0, 1, 0 }, ships.Select(s => s.TotalMatchesWon).ToArray());
+            }
+        }
+
         [Theory]
         [InlineData(3)]
         [InlineData(4)]
