@@ -173,6 +173,29 @@ namespace GravityFighters.Tests
         }
 
         [Fact]
+        public void AMatchTurnedByItsLastRoundIsWonByTheNewLeader()
+        {
+            using (Harness h = new Harness())
+            {
+                h.Set("RoundsPerMatch", 3);
+                h.StartMatch(2, "Caves");
+                Ship ace = h.Ships[0], loon = h.Ships[1];
+                // ace leads after round 1, loon ties in round 2 and takes round 3.
+                loon.Lives = -1;
+                h.Frame(15);
+                ace.Lives = -1;
+                h.Frame(15);
+                ace.Lives = -1;
+                h.Frame(15);
+                Assert.Equal("MatchReport", h.Game.GameState);
+                h.Frame();
+                Assert.False(h.Get<bool>("MatchDraw"));
+                Assert.Same(loon, h.Get<List<Ship>>("SortedProfiles")[0]);
+                Assert.Equal(new[] { 0, 1 }, new[] { ace.TotalMatchesWon, loon.TotalMatchesWon });
+            }
+        }
+
+        [Fact]
         public void ADrawnTeamMatchCreditsNobodyAndTheNextTeamMatchCreditsEachWinnerOnce()
         {
             using (Harness h = new Harness())
