@@ -419,6 +419,8 @@ namespace GravityFighters
 
             // Reset render target
             GraphicsDevice.SetRenderTarget(null);
+            tmp.Dispose();
+            texture.Dispose();
 
             return renderTarget;
         }

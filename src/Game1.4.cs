@@ -72,7 +72,7 @@ namespace GravityFighters
                     // The flag is shown only in capture-the-flag mode, while the game runs, when
                     // it has a position and HasFlag equals 100.
                     if (FlagPosition != Vector2.Zero && HasFlag == 100 && GameOver == false && CurrentLevel.gameMode == "CaptureTheFlag")
-                        spriteBatch.Draw(FlagTexture, new Vector2(myShip[i].ScreenX  + myShip[i].ScreenWidth / 2 + FlagPosition.X - myShip[i].x, myShip[i].ScreenY  + myShip[i].ScreenHeight / 2 + FlagPosition.Y - myShip[i].y), new Rectangle(0, 0, StarTexture.Width, StarTexture.Height), Color.White, 0, new Vector2(StarTexture.Width / 2, StarTexture.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
+                        spriteBatch.Draw(FlagTexture, new Vector2(myShip[i].ScreenX  + myShip[i].ScreenWidth / 2 + FlagPosition.X - myShip[i].x, myShip[i].ScreenY  + myShip[i].ScreenHeight / 2 + FlagPosition.Y - myShip[i].y), new Rectangle(0, 0, FlagTexture.Width, FlagTexture.Height), Color.White, 0, new Vector2(FlagTexture.Width / 2, FlagTexture.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
                 }
 
                 //Snow
@@ -87,9 +87,9 @@ namespace GravityFighters
                 //Draw Animations (Explosions)
                 for (int k = 0; k < myAnims.Count; k++)
                 {
-                    // Animate runs inside the per-player loop, so each explosion or smoke anim
-                    // advances once per player per frame, not once per frame.
-                    myAnims[k].Animate();
+                    // Animate runs only in the first player's pass, so each explosion or smoke
+                    // anim advances once per frame, whatever the number of views.
+                    if (i == 0) myAnims[k].Animate();
 
                     float MyX1 = myShip[i].x;
                     float MyY1 = myShip[i].y;
@@ -131,11 +131,11 @@ namespace GravityFighters
                         if (p.type == "ClusterBomb")
                             spriteBatch.Draw(ClusterBombPresent, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, ClusterBombPresent.Width, ClusterBombPresent.Height), Color.White, 0, new Vector2(ClusterBombPresent.Width / 2, ClusterBombPresent.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
                         if (p.type == "HomingMissile")
-                            spriteBatch.Draw(HomingMissilePresent, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, ShieldPresent.Width, ShieldPresent.Height), Color.White, 0, new Vector2(ShieldPresent.Width / 2, ShieldPresent.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
+                            spriteBatch.Draw(HomingMissilePresent, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, HomingMissilePresent.Width, HomingMissilePresent.Height), Color.White, 0, new Vector2(HomingMissilePresent.Width / 2, HomingMissilePresent.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
                         if (p.type == "Missile")
-                            spriteBatch.Draw(MissilePresentTexture, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, ShieldPresent.Width, ShieldPresent.Height), Color.White, 0, new Vector2(ShieldPresent.Width / 2, ShieldPresent.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
+                            spriteBatch.Draw(MissilePresentTexture, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, MissilePresentTexture.Width, MissilePresentTexture.Height), Color.White, 0, new Vector2(MissilePresentTexture.Width / 2, MissilePresentTexture.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
                         if (p.type == "Bomb")
-                            spriteBatch.Draw(BombPresentTexture, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, ShieldPresent.Width, ShieldPresent.Height), Color.White, 0, new Vector2(ShieldPresent.Width / 2, ShieldPresent.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
+                            spriteBatch.Draw(BombPresentTexture, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, BombPresentTexture.Width, BombPresentTexture.Height), Color.White, 0, new Vector2(BombPresentTexture.Width / 2, BombPresentTexture.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
                         if (p.type == "Shield")
                             spriteBatch.Draw(ShieldPresent, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + p.x - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + p.y - myShip[i].y), new Rectangle(0, 0, ShieldPresent.Width, ShieldPresent.Height), Color.White, 0, new Vector2(ShieldPresent.Width / 2, ShieldPresent.Height / 2), 1.0f, SpriteEffects.None, 0.8f);
                     }
@@ -272,6 +272,7 @@ namespace GravityFighters
                             }
 
                             myProjectiles.RemoveAt(j);
+                            j--;
                         }
                     }
                 }
@@ -522,6 +523,7 @@ for (int Explo = 0; Explo < myExplosions.Count; Explo++)
         ExplosionSound.Play(0.8f * SFXVolume / 100f, 0f, (((float)myExplosions[Explo].getX()) / 4096f) * 2 - 1);
     }
     myExplosions.RemoveAt(Explo);
+    Explo--;
 
 }
 

@@ -688,11 +688,11 @@ namespace GravityFighters
             {
                 if (myProjectiles[i] != null)myProjectiles[i].MoveObject(ref myShip, HasFlag);
 
-                // Tests the collision cell before the bounds check, so a projectile outside the
-                // matrix indexes it first; the 15-unit margin only catches projectiles still
-                // inside it. Cell values 1 and 2 both stop a projectile.
-                if (ColDetect.CollisionMatrix[((int)myProjectiles[i].x) / CollisionMatrixScale, ((int)myProjectiles[i].y) / CollisionMatrixScale] == 1 || ColDetect.CollisionMatrix[((int)myProjectiles[i].x) / CollisionMatrixScale, ((int)myProjectiles[i].y) / CollisionMatrixScale] == 2 || myProjectiles[i].x < 15
-                        || myProjectiles[i].x > (collisionTexture.Width * CollisionMatrixScale) - 15 || myProjectiles[i].y < 15 || myProjectiles[i].y > (collisionTexture.Height * CollisionMatrixScale) - 15)
+                // The bounds check comes before the collision cell, so a projectile within 15
+                // units of the edge or past it explodes without indexing the matrix. Cell values 1
+                // and 2 both stop a projectile.
+                if (myProjectiles[i].x < 15 || myProjectiles[i].x > (collisionTexture.Width * CollisionMatrixScale) - 15 || myProjectiles[i].y < 15 || myProjectiles[i].y > (collisionTexture.Height * CollisionMatrixScale) - 15
+                        || ColDetect.CollisionMatrix[((int)myProjectiles[i].x) / CollisionMatrixScale, ((int)myProjectiles[i].y) / CollisionMatrixScale] == 1 || ColDetect.CollisionMatrix[((int)myProjectiles[i].x) / CollisionMatrixScale, ((int)myProjectiles[i].y) / CollisionMatrixScale] == 2)
                 {
                     myExplosions.Add(new Explosion());
                     if (myProjectiles[i].type == "Bullet") myExplosions[myExplosions.Count - 1].setXYR((int)myProjectiles[i].x, (int)myProjectiles[i].y, 2);
@@ -723,9 +723,10 @@ namespace GravityFighters
                     if (myProjectiles[i].type == "Missile") myExplosions[myExplosions.Count - 1].setXYR((int)myProjectiles[i].x, (int)myProjectiles[i].y, 40);
                     if (myProjectiles[i].type == "HomingMissile") myExplosions[myExplosions.Count - 1].setXYR((int)myProjectiles[i].x, (int)myProjectiles[i].y, 40);
 
-                    // Removing at i without stepping i back skips the projectile that moves into
-                    // slot i on this pass; it is tested next frame.
+                    // i steps back so the projectile that moves into slot i is still tested on
+                    // this pass.
                     myProjectiles.RemoveAt(i);
+                    i--;
                 }
                 
             }
@@ -763,10 +764,10 @@ namespace GravityFighters
                         {
                             craterPosition = new Vector2(myExplosions[t].getX() / CollisionMatrixScale, myExplosions[t].getY() / CollisionMatrixScale);
                             craterRotation = 0;
-                            // Checks i and j against width and height times the scale, not against
-                            // the matrix size. Cell 0 is never cleared. Only value 1 becomes 0, so
-                            // value 2 (from the undestructable texture) survives.
-                            if ((i > 0 && j > 0) && (i < (collisionTexture.Width) * CollisionMatrixScale && j < (collisionTexture.Height) * CollisionMatrixScale))
+                            // Checks i and j against the matrix size, the collision texture's width
+                            // and height. Cell 0 is never cleared. Only value 1 becomes 0, so value 2
+                            // (from the undestructable texture) survives.
+                            if ((i > 0 && j > 0) && (i < collisionTexture.Width && j < collisionTexture.Height))
                                 if (ColDetect.CollisionMatrix[i, j] == 1) ColDetect.CollisionMatrix[i, j] = 0;
                         }
                     }

@@ -163,9 +163,9 @@ namespace GravityFighters
 
             for (int i = 0; i <= NumberOfPlayers; i++)
             {
-                // Presents are updated once for each player in this loop, so each present runs
-                // NumberOfPlayers + 1 updates per frame, with that player's message list.
-                foreach (Present presents in myPresents)
+                // Presents are updated only in the first player's pass, so each present runs
+                // one update per frame, with that player's message list.
+                if (i == 0) foreach (Present presents in myPresents)
                     presents.Update(ref myShip, NumberOfPlayers, ref ColDetect, CollisionMatrixScale, ref myShip[i].myTextMessages);
 
                 if (myShip[i] != null)

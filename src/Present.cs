@@ -87,7 +87,7 @@ namespace GravityFighters
                     isdeleted = true;
 
                 // Ships 0 through NumberOfPlayers inclusive are checked; pickup uses a 30-pixel
-                // box per axis, not a circular distance.
+                // box per axis, not a circular distance, and the first ship in range takes it.
                 for (int i = 0; i <= NumberOfPlayers; i++)
                 {
                     dx = Math.Abs(myShip[i].x - x);
@@ -126,6 +126,7 @@ namespace GravityFighters
                             myShip[i].CollectedStars++;
                             myTextMessages.Add(new TextMessage("Star (B to activate)", new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 - 60, myShip[i].ScreenY + myShip[i].ScreenHeight / 2), i, myTextMessages.Count, false));
                         }
+                        break;
 
                     }
                 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -61,6 +62,12 @@ namespace GravityFighters.Tests
             using (Harness h = new Harness())
             {
                 h.StartMatch(2, "Snowy");
+                Texture2D sheet = null;
+                Anim smoke = new Anim(1200, 3000, 64, 48, 20, ref sheet, 0.2f, 1f, 0, "Explosion", false);
+                h.Get<List<Anim>>("myAnims").Add(smoke);
+                h.Frame(30);
+                Assert.InRange(smoke.framecounter, 9, 11);
+
                 Explosion blast = new Explosion();
                 blast.setXYR(2000, 4032, 40);
                 h.Get<List<Explosion>>("myExplosions").Add(blast);
@@ -91,6 +98,13 @@ namespace GravityFighters.Tests
                 h.Game.AddAllCraters();
                 Assert.Equal(8, projectiles.Count(p => p.type == "Bomb" && p.PlacedBy == 1));
                 Assert.DoesNotContain(cluster, projectiles);
+
+                projectiles.Clear();
+                cluster.SetXYvXvY(1200, 10, 0, 0);
+                projectiles.Add(cluster);
+                h.Game.AddAllCraters();
+                h.Game.AddAllCraters();
+                Assert.Empty(projectiles);
             }
         }
 
