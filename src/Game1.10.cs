@@ -328,7 +328,7 @@ namespace GravityFighters
 
             for (int i = 0; i < ActiveProfiles.Count; i++)
             {
-                SaveInfo += (ActiveProfiles[i].Name + ";");
+                SaveInfo += (ActiveProfiles[i].Name.Trim() + ";");
             }
 
             SaveString("Gravity Fighters Save Data", "ActiveProfiles.txt", SaveInfo);

@@ -29,8 +29,14 @@ namespace GravityFighters
         /// </summary>
         public void DrawMainMenu()
         {
-            // Each menu frame replaces the level textures with new 1x1 textures, so no level
-            // graphics are held while a menu is shown.
+            // Each menu frame releases the level textures and replaces them with new 1x1
+            // textures, so no level graphics are held while a menu is shown.
+            if (BackgroundTexture != null) BackgroundTexture.Dispose();
+            if (collisionTexture != null) collisionTexture.Dispose();
+            if (undestructable != null) undestructable.Dispose();
+            if (ContentTexture != null) ContentTexture.Dispose();
+            if (ContentTexture3p != null) ContentTexture3p.Dispose();
+            if (WaterTexture != null) WaterTexture.Dispose();
             BackgroundTexture = new Texture2D(this.GraphicsDevice, 1, 1);
             collisionTexture = new Texture2D(this.GraphicsDevice, 1, 1);
             undestructable = new Texture2D(this.GraphicsDevice, 1, 1);
@@ -630,9 +636,9 @@ namespace GravityFighters
                 MenuScrollerX += 4;
 
                 // Kills divided by deaths, times 100, cut to at most four characters. For example,
-                // 3 kills and 4 deaths give "75", and 1 and 3 give "33.3". The division is done in
-                // float, so zero deaths gives Infinity, or NaN when kills are also zero.
-                string persentageKid = "" + (((float)Profiles[SelectedItem].TotalKills / (float)Profiles[SelectedItem].TotalDeaths) * 100f);
+                // 3 kills and 4 deaths give "75", and 1 and 3 give "33.3". Zero deaths count as
+                // one, so 3 kills and no deaths give "300".
+                string persentageKid = "" + (((float)Profiles[SelectedItem].TotalKills / (float)Math.Max(1, Profiles[SelectedItem].TotalDeaths)) * 100f);
                 if (persentageKid.Length > 4)
                     persentageKid = persentageKid.Substring(0, 4);
 

@@ -503,7 +503,7 @@ namespace GravityFighters
 
                         // The colour index wraps in both directions. With 8 colours, stepping down
                         // from 0 gives 7, and stepping up from 7 gives 0.
-                        if (gamePadState.Buttons.LeftShoulder == ButtonState.Pressed && JustPressedButton == false)
+                        if (gamePadState.Buttons.LeftShoulder == ButtonState.Pressed && JustPressedButton == false && Profiles.Count > 0)
                         {
                             PreviousButton = "LS";
                             JustPressedButton = true;
@@ -519,7 +519,7 @@ namespace GravityFighters
 
                         }//color down
 
-                        if (gamePadState.Buttons.RightShoulder == ButtonState.Pressed && JustPressedButton == false)
+                        if (gamePadState.Buttons.RightShoulder == ButtonState.Pressed && JustPressedButton == false && Profiles.Count > 0)
                         {
                             PreviousButton = "RS";
                             JustPressedButton = true;
@@ -603,9 +603,8 @@ namespace GravityFighters
                             JustPressedButton = true;
                             if (ActiveProfiles.Count > 0 && Profiles.Count>0)
                                 MenuState = "Remove Profiles";
-                            // The clamp runs whether or not the screen changed. With no active
-                            // profiles the cursor becomes -1.
-                            if (SelectedItem > ActiveProfiles.Count - 1)
+                            // With no active profiles the screen stays and so does the cursor.
+                            if (ActiveProfiles.Count > 0 && SelectedItem > ActiveProfiles.Count - 1)
                                 SelectedItem = ActiveProfiles.Count - 1;
 
                         }
@@ -695,7 +694,7 @@ namespace GravityFighters
                 {
                     if (ActiveProfiles.Count > 0 && Profiles.Count > 0)
                         MenuState = "Remove Profiles";
-                    if (SelectedItem > ActiveProfiles.Count - 1)
+                    if (ActiveProfiles.Count > 0 && SelectedItem > ActiveProfiles.Count - 1)
                         SelectedItem = ActiveProfiles.Count - 1;
                 }//right
 
@@ -711,7 +710,7 @@ namespace GravityFighters
 
 
 
-                if (state.IsKeyDown(Keys.H) && previousKeyboardState.IsKeyUp(Keys.H))
+                if (state.IsKeyDown(Keys.H) && previousKeyboardState.IsKeyUp(Keys.H) && Profiles.Count > 0)
                 {
                     
                     if (SelectedColor > 0 )
@@ -722,7 +721,7 @@ namespace GravityFighters
 
                 }//colordown
 
-                if (state.IsKeyDown(Keys.J) && previousKeyboardState.IsKeyUp(Keys.J))
+                if (state.IsKeyDown(Keys.J) && previousKeyboardState.IsKeyUp(Keys.J) && Profiles.Count > 0)
                 {
 
                     if (SelectedColor < ProfileColors.Count - 1)
@@ -893,7 +892,7 @@ namespace GravityFighters
                             JustPressedButton = true;
                             if (MapCycle.Count > 0)
                                 MenuState = "Remove Maps";
-                            if (SelectedItem > MapCycle.Count - 1)
+                            if (MapCycle.Count > 0 && SelectedItem > MapCycle.Count - 1)
                                 SelectedItem = MapCycle.Count - 1;
 
                         }
@@ -967,7 +966,7 @@ namespace GravityFighters
                 {
                     if (MapCycle.Count > 0)
                         MenuState = "Remove Maps";
-                    if (SelectedItem > MapCycle.Count - 1)
+                    if (MapCycle.Count > 0 && SelectedItem > MapCycle.Count - 1)
                         SelectedItem = MapCycle.Count - 1;
                 }//right
 
@@ -1054,15 +1053,16 @@ namespace GravityFighters
                         }
 
                         // The highlighted entry is removed only from the active list; the profile
-                        // itself remains in Profiles. The cursor then moves up one entry.
-                        if (gamePadState.Buttons.A == ButtonState.Pressed && JustPressedButton == false)
+                        // itself remains in Profiles. The cursor then moves up one entry, unless it
+                        // is on the first.
+                        if (gamePadState.Buttons.A == ButtonState.Pressed && JustPressedButton == false && ActiveProfiles.Count > 0)
                         {
                             PreviousButton = "A";
                             JustPressedButton = true;
 
 
                             ActiveProfiles.RemoveAt(SelectedItem);
-                            SelectedItem--;
+                            if (SelectedItem > 0) SelectedItem--;
                         }
 
 
@@ -1097,8 +1097,7 @@ namespace GravityFighters
 
 
 
-                        // Down is bounded by Profiles.Count, not by ActiveProfiles.Count.
-                        if (gamePadState.DPad.Down == ButtonState.Pressed && JustPressedButton == false && SelectedItem < Profiles.Count - 1 || gamePadState.ThumbSticks.Left.Y < -0.5 && JustPressedButton == false && SelectedItem < Profiles.Count - 1)
+                        if (gamePadState.DPad.Down == ButtonState.Pressed && JustPressedButton == false && SelectedItem < ActiveProfiles.Count - 1 || gamePadState.ThumbSticks.Left.Y < -0.5 && JustPressedButton == false && SelectedItem < ActiveProfiles.Count - 1)
                         {
                             PreviousButton = "Down";
                             JustPressedButton = true;
@@ -1143,7 +1142,7 @@ namespace GravityFighters
 
 
 
-                if (state.IsKeyDown(Keys.Down) && previousKeyboardState.IsKeyUp(Keys.Down) && SelectedItem < Profiles.Count - 1)
+                if (state.IsKeyDown(Keys.Down) && previousKeyboardState.IsKeyUp(Keys.Down) && SelectedItem < ActiveProfiles.Count - 1)
                 {
                     SelectedItem++;
 
@@ -1167,12 +1166,11 @@ namespace GravityFighters
 
 
 
-                // The keyboard removal requires a non-empty active list. Pad A does not check
-                // this.
+                // The keyboard removal requires a non-empty active list, as pad A does.
                 if (state.IsKeyDown(Keys.Enter) && previousKeyboardState.IsKeyUp(Keys.Enter) && ActiveProfiles.Count > 0)
                 {
                     ActiveProfiles.RemoveAt(SelectedItem);
-                    SelectedItem--;
+                    if (SelectedItem > 0) SelectedItem--;
 
                 }
 
@@ -1236,15 +1234,15 @@ namespace GravityFighters
                         }
 
                         // The highlighted map is removed only from the rotation; AllMaps is
-                        // untouched. The cursor then moves up one entry.
-                        if (gamePadState.Buttons.A == ButtonState.Pressed && JustPressedButton == false)
+                        // untouched. The cursor then moves up one entry, unless it is on the first.
+                        if (gamePadState.Buttons.A == ButtonState.Pressed && JustPressedButton == false && MapCycle.Count > 0)
                         {
                             PreviousButton = "A";
                             JustPressedButton = true;
 
 
                             MapCycle.RemoveAt(SelectedItem);
-                            SelectedItem--;
+                            if (SelectedItem > 0) SelectedItem--;
                         }
 
 
@@ -1278,8 +1276,7 @@ namespace GravityFighters
 
 
 
-                        // Down is bounded by AllMaps.Count, not by MapCycle.Count.
-                        if (gamePadState.DPad.Down == ButtonState.Pressed && JustPressedButton == false && SelectedItem < AllMaps.Count - 1 || gamePadState.ThumbSticks.Left.Y < -0.5 && JustPressedButton == false && SelectedItem < AllMaps.Count - 1)
+                        if (gamePadState.DPad.Down == ButtonState.Pressed && JustPressedButton == false && SelectedItem < MapCycle.Count - 1 || gamePadState.ThumbSticks.Left.Y < -0.5 && JustPressedButton == false && SelectedItem < MapCycle.Count - 1)
                         {
                             PreviousButton = "Down";
                             JustPressedButton = true;
@@ -1321,7 +1318,7 @@ namespace GravityFighters
 
 
 
-                if (state.IsKeyDown(Keys.Down) && previousKeyboardState.IsKeyUp(Keys.Down) && SelectedItem < AllMaps.Count - 1)
+                if (state.IsKeyDown(Keys.Down) && previousKeyboardState.IsKeyUp(Keys.Down) && SelectedItem < MapCycle.Count - 1)
                 {
                     SelectedItem++;
 
@@ -1352,7 +1349,7 @@ namespace GravityFighters
                 if (state.IsKeyDown(Keys.Enter) && previousKeyboardState.IsKeyUp(Keys.Enter) && MapCycle.Count > 0)
                 {
                     MapCycle.RemoveAt(SelectedItem);
-                    SelectedItem--;
+                    if (SelectedItem > 0) SelectedItem--;
 
                 }
 
@@ -1630,8 +1627,9 @@ namespace GravityFighters
                             if (Profiles.Count > 0)
                             {
                                 
-                                // The cursor is left unchanged after the removal.
+                                // The cursor stays, or moves up when the last profile was removed.
                                 Profiles.RemoveAt(SelectedItem);
+                                if (SelectedItem > 0 && SelectedItem == Profiles.Count) SelectedItem--;
                             }
                             MenuState = "Edit Profiles";
                         }
@@ -1683,6 +1681,7 @@ namespace GravityFighters
                     {
                       
                         Profiles.RemoveAt(SelectedItem);
+                        if (SelectedItem > 0 && SelectedItem == Profiles.Count) SelectedItem--;
                     }
                     MenuState = "Edit Profiles";
 

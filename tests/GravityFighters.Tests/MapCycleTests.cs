@@ -49,6 +49,24 @@ namespace GravityFighters.Tests
         }
 
         [Fact]
+        public void KeysPressedTogetherKeepTheCursorInsideTheMapLists()
+        {
+            using (Harness h = new Harness())
+            {
+                List<Level> cycle = h.Get<List<Level>>("MapCycle");
+                cycle.Clear();
+                h.Set("SelectedItem", 3);
+                h.Press(Keys.Enter);
+                h.Hold(1, Keys.Right, Keys.Enter);
+                Assert.Equal(new[] { "Caves" }, cycle.Select(l => l.frontTextureName).ToArray());
+                h.Press(Keys.Right);
+                Assert.Equal("Remove Maps", h.Game.MenuState);
+                h.Hold(1, Keys.Down, Keys.Enter);
+                Assert.Empty(cycle);
+            }
+        }
+
+        [Fact]
         public void RoundsPerMatchStayWithinTwoAndTwenty()
         {
             using (Harness h = new Harness())

@@ -82,6 +82,34 @@ namespace GravityFighters.Tests
         }
 
         [Fact]
+        public void KeysPressedTogetherKeepTheCursorInsideTheListsAndAnEmptyListTakesNoColour()
+        {
+            using (Harness h = new Harness())
+            {
+                List<Ship> active = h.Get<List<Ship>>("ActiveProfiles");
+                h.Press(Keys.Enter);
+                h.Press(Keys.Right);
+                h.Press(Keys.Down);
+                h.Hold(1, Keys.Down, Keys.Enter);
+                Assert.Equal(new[] { "ACEPILOT" }, active.Select(p => p.Name).ToArray());
+                h.Press(Keys.Enter);
+                Assert.Equal("Edit Profiles", h.Game.MenuState);
+                h.Hold(1, Keys.Right, Keys.Enter);
+                Assert.Equal(new[] { "ACEPILOT" }, active.Select(p => p.Name).ToArray());
+
+                for (int i = 0; i < 4; i++)
+                {
+                    h.Press(Keys.Delete);
+                    h.Press(Keys.Enter);
+                }
+                Assert.Empty(h.Get<List<Ship>>("Profiles"));
+                h.Press(Keys.H);
+                h.Press(Keys.J);
+                Assert.Equal("Edit Profiles", h.Game.MenuState);
+            }
+        }
+
+        [Fact]
         public void ANameAlreadyTakenMakesNoSecondProfile()
         {
             using (Harness h = new Harness())

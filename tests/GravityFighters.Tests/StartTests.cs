@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -17,6 +18,9 @@ namespace GravityFighters.Tests
                 Assert.Equal(new[] { "Number Of Players: ", "Sound Effects: ", "Music: ", "Edit Mapcycle", "Player Setup", "Start Game", "Exit Game", "Game Credits", "Poor old TV: " },
                     menu.ConvertAll(m => m.MenuName).ToArray());
                 Assert.Equal(2, h.Get<List<Ship>>("ActiveProfiles").Count);
+                Texture2D blank = h.Get<Texture2D>("BackgroundTexture");
+                h.Frame();
+                Assert.True(blank.IsDisposed);
             }
         }
     }
