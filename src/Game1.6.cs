@@ -388,14 +388,15 @@ namespace GravityFighters
 
         public void GameKeys()
         {
-            // Pause, or show the quit warning, from any gamepad.
+            // Pause, or show the quit warning, from any gamepad, each compared with its own state
+            // from the last frame.
 
 
             for (int i = 0; i <= 3; i++)
             {
                 gamePadState = GamePad.GetState((PlayerIndex)i);
                 if (gamePadState.Buttons.Start == ButtonState.Pressed &&
-                    oldGamePadState.Buttons.Start == ButtonState.Released)                  
+                    oldPadStates[i].Buttons.Start == ButtonState.Released)                  
                 {
 
                     
@@ -410,11 +411,12 @@ namespace GravityFighters
                 // Back opens the quit warning only when Start has not just paused in this same
                 // pass, so pause wins when both are pressed together.
                 if (gamePadState.Buttons.Back == ButtonState.Pressed &&
-                    oldGamePadState.Buttons.Back == ButtonState.Released && GameState != "Paused")
+                    oldPadStates[i].Buttons.Back == ButtonState.Released && GameState != "Paused")
                 {
                     GameState = "ReallyQuit";
                 
                 }
+                oldPadStates[i] = gamePadState;
              
             }
             // Sets up the keystroke detection engine for all players. These values are then tested in the UpdateMainGame().

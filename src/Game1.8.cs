@@ -38,8 +38,8 @@ namespace GravityFighters
 
             //Add all Choices for Main Menu
             MainMenu.Add(new MenuObject("Number Of Players: ", NumberOfPlayers - 1));
-            // The initial choice is NumberOfPlayers - 1, so with 2 players the selection index is
-            // 1, which points at "3" in this list of 2, 3 and 4.
+            // The initial choice is NumberOfPlayers - 1. NumberOfPlayers is zero-based, so the
+            // default of 1 (two players) selects "2" and 3 (four players) selects "4".
             MainMenu[0].AddToSublist("2");
             MainMenu[0].AddToSublist("3");
             MainMenu[0].AddToSublist("4");

@@ -113,6 +113,7 @@ namespace GravityFighters
 
         GamePadState gamePadState;
         GamePadState oldGamePadState;  // Last frame's controller state
+        GamePadState[] oldPadStates = new GamePadState[4];  // Last frame's state of each controller, for pause and quit
         KeyboardState keyboardState;
         KeyboardState previousKeyboardState;
         GraphicsDeviceManager graphics;
