@@ -18,6 +18,8 @@ namespace GravityFighters
     class Bubbles
     {
         private int Width, Height,Budget;
+        // One generator for every bubble, so bubbles made or moved in the same tick still differ.
+        private Random r = new Random();
 
         private Texture2D bubbleTexture;
         public List <BubbleParticle> BubbleParticles = new List<BubbleParticle>();
@@ -35,10 +37,6 @@ namespace GravityFighters
             // 199 pixels above WaterStartPos.
             for (int i = 0; i < Budget; i++)
             {
-                // Each new Random is seeded from the tick count, and instances seeded in the same
-                // tick produce identical bubbles.
-                Random r = new Random();
-
                 System.Threading.Thread.Sleep(1);
                 BubbleParticles.Add(new BubbleParticle(r.Next(1, Width),
                                                       r.Next(WaterStartPos, Height),
@@ -69,7 +67,6 @@ namespace GravityFighters
                 // then sends it to Height if PointOfDestruction is not negative.
                 if (particle.X > Width|| particle.X  < 0)
                 {
-                    Random r = new Random();
                     particle.X= r.Next(1, Width);
                     particle.Y = 0;
                 }

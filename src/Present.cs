@@ -18,13 +18,13 @@ namespace GravityFighters
         float dy;
         float dist;
 
+        // One generator serves every crate, so crates made in the same instant still differ.
+        static Random rndX = new Random();
+
         public string type = "Bomb";
 
         public Present()
         {
-            // A new Random per crate is time-seeded, so crates made in the same instant get the
-            // same position and type.
-            Random rndX = new Random();
             x = (int)rndX.Next(100, 4000);
             y = (int)rndX.Next(100, 4000);
             Position = new Vector2(x, y);
@@ -42,7 +42,6 @@ namespace GravityFighters
         {
             this.x = x;
             this.y = y;
-            Random rndX = new Random();
             Position = new Vector2(x, y);
             isdeleted = false;
             // Next(1, 3) yields 1 or 2 only, so this constructor makes just bombs and missiles,

@@ -21,6 +21,9 @@ namespace GravityFighters
 
         private int Width, Height, Budget;
 
+        // One generator for every flake, so flakes made or moved in the same tick still differ.
+        private Random r = new Random();
+
         private Texture2D snowTexture;
 
         public List<SnowParticle> snowParticles = new List<SnowParticle>();
@@ -41,10 +44,6 @@ namespace GravityFighters
             // - 1, speed is 1 to 4, amplitude -20 to 19, and size 0.1 to 1.09.
             for (int i = 0; i < Budget; i++)
             {
-                // Random seeds from the tick count, so instances made within one tick give
-                // identical flakes.
-                Random r = new Random();
-
                 System.Threading.Thread.Sleep(1);                
                 snowParticles.Add( new SnowParticle(r.Next(1,Width),
                                                       r.Next(1,Height),
@@ -74,7 +73,6 @@ namespace GravityFighters
                 // A flake pushed off either side restarts at the top at a random X.
                 if (particle.X > Width || particle.X < 0)
                 {
-                    Random r = new Random();
                     particle.X = r.Next(1, Width);
                     particle.Y = 0;
                 }
