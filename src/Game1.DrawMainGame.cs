@@ -26,8 +26,8 @@ namespace GravityFighters
             spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
 
             // These are passed halved to the snow and bubble effects, height first and then width.
-            int a = graphics.PreferredBackBufferWidth;   //Screen width 
-            int b = graphics.PreferredBackBufferHeight;  //Screen Height
+            int screenWidth = graphics.PreferredBackBufferWidth;
+            int screenHeight = graphics.PreferredBackBufferHeight;
 
             // Shared animations advance once per frame, before the per-player loop, so every
             // split-screen view shows the same frame. Moving this into the loop would advance them
@@ -76,9 +76,9 @@ namespace GravityFighters
                 }
 
                 //Snow
-                if (CurrentLevel.effectName == "Snow") snow.Draw(ref spriteBatch, ref snowTexture, new Vector2((float)(myShip[i].ScreenWidth / 2), (float)(myShip[i].ScreenHeight / 2)), b / 2, a / 2, ref myShip, NumberOfPlayers);
+                if (CurrentLevel.effectName == "Snow") snow.Draw(ref spriteBatch, ref snowTexture, new Vector2((float)(myShip[i].ScreenWidth / 2), (float)(myShip[i].ScreenHeight / 2)), screenHeight / 2, screenWidth / 2, ref myShip, NumberOfPlayers);
                 //Bubbles
-                if (CurrentLevel.effectName == "Bubbles") myBubbles.Draw(ref spriteBatch, ref BubbleTexture, new Vector2((float)(myShip[i].ScreenWidth / 2), (float)(myShip[i].ScreenHeight / 2)), b / 2, a / 2, ref myShip, NumberOfPlayers);
+                if (CurrentLevel.effectName == "Bubbles") myBubbles.Draw(ref spriteBatch, ref BubbleTexture, new Vector2((float)(myShip[i].ScreenWidth / 2), (float)(myShip[i].ScreenHeight / 2)), screenHeight / 2, screenWidth / 2, ref myShip, NumberOfPlayers);
 
                 
                 // Player info is drawn separately into each view.
@@ -387,10 +387,10 @@ if (LoadingTimer > 10)
         {
             // A draw left by the last match's report is cleared first.
             MatchDraw = false;
-            String p = SortedProfiles[0].Team;
+            String StandardTeam = SortedProfiles[0].Team;
             for (int i = 0; i <= SortedProfiles.Count - 1; i++)
             {
-                if (p != SortedProfiles[i].Team)
+                if (StandardTeam != SortedProfiles[i].Team)
                 {
                     if (SortedProfiles[0].RoundsWon == SortedProfiles[i].RoundsWon) MatchDraw = true;
                 }

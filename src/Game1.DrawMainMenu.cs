@@ -111,11 +111,11 @@ namespace GravityFighters
                 {
                     // An empty result means nothing was loaded. In that case ProfileStats keeps
                     // the value it already had.
-                    string xmlString = "";
-                    xmlString = this.LoadString("Gravity Fighters Save Data", "Profiles.txt");
-                    if(xmlString != "")
+                    string savedProfiles = "";
+                    savedProfiles = this.LoadString("Gravity Fighters Save Data", "Profiles.txt");
+                    if(savedProfiles != "")
                     {
-                        ProfileStats = xmlString;
+                        ProfileStats = savedProfiles;
                     }
                     //Gets the latest cycle of maps
                     LoadMapCycle();
@@ -638,14 +638,14 @@ namespace GravityFighters
                 // Kills divided by deaths, times 100, cut to at most four characters. For example,
                 // 3 kills and 4 deaths give "75", and 1 and 3 give "33.3". Zero deaths count as
                 // one, so 3 kills and no deaths give "300".
-                string persentageKid = "" + (((float)Profiles[SelectedItem].TotalKills / (float)Math.Max(1, Profiles[SelectedItem].TotalDeaths)) * 100f);
-                if (persentageKid.Length > 4)
-                    persentageKid = persentageKid.Substring(0, 4);
+                string killDeathPercentage = "" + (((float)Profiles[SelectedItem].TotalKills / (float)Math.Max(1, Profiles[SelectedItem].TotalDeaths)) * 100f);
+                if (killDeathPercentage.Length > 4)
+                    killDeathPercentage = killDeathPercentage.Substring(0, 4);
 
                 SimpleDrawString(ref scrollerfont,  graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 100, 1.0f, "STATS FOR " + Profiles[SelectedItem].Name, Microsoft.Xna.Framework.Color.Yellow);   
                 SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 160, 1.0f, "Rounds Won: " + Profiles[SelectedItem].TotalRoundsWon, Microsoft.Xna.Framework.Color.Yellow);
                 SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 200, 1.0f, "Rounds Played: " + Profiles[SelectedItem].TotalRoundsPlayed, Microsoft.Xna.Framework.Color.Yellow);
-                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 240, 1.0f, "Kills / Deaths: " + Profiles[SelectedItem].TotalKills + " / " + Profiles[SelectedItem].TotalDeaths + " (" + persentageKid + "%)", Microsoft.Xna.Framework.Color.Yellow);
+                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 240, 1.0f, "Kills / Deaths: " + Profiles[SelectedItem].TotalKills + " / " + Profiles[SelectedItem].TotalDeaths + " (" + killDeathPercentage + "%)", Microsoft.Xna.Framework.Color.Yellow);
                 SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 280, 1.0f, "Matches / Tournaments won: " + Profiles[SelectedItem].TotalMatchesWon, Microsoft.Xna.Framework.Color.Yellow);
                 spriteBatch.End();
                 MenuKeys();

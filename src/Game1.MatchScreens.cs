@@ -174,14 +174,14 @@ namespace GravityFighters
 
         }
         /// <summary>
-        /// Runs once per frame and polls all four gamepads in turn, plus keyboard keys. cN is the
-        /// index of the next ship waiting for a controller.
+        /// Runs once per frame and polls all four gamepads in turn, plus keyboard keys.
+        /// NextShipToAssign is the index of the next ship waiting for a controller.
         /// </summary>
         public void AssignControllers()
         {
-            // At cN == 0 every ship is reset, and 1000 serves as a "no controller" value that
-            // matches no pad index (0-3) and neither keyboard id.
-            if (cN == 0) 
+            // At NextShipToAssign == 0 every ship is reset, and 1000 serves as a "no controller"
+            // value that matches no pad index (0-3) and neither keyboard id.
+            if (NextShipToAssign == 0) 
             {
                 for (int d = 0; d <= NumberOfPlayers; d++) 
                 {
@@ -203,8 +203,8 @@ namespace GravityFighters
                 // and 5 (I).
                 gamePadState = GamePad.GetState((PlayerIndex)b);
 
-                TextOnShip(ref scrollerfont, 1f, myShip[(cN)].Name + " Press A", Color.Yellow, 32, cN, -30);
-                TextOnShip(ref scrollerfont, 1f, "(B for main menu)", Color.Yellow, 32, cN, 30);
+                TextOnShip(ref scrollerfont, 1f, myShip[(NextShipToAssign)].Name + " Press A", Color.Yellow, 32, NextShipToAssign, -30);
+                TextOnShip(ref scrollerfont, 1f, "(B for main menu)", Color.Yellow, 32, NextShipToAssign, 30);
 
                 // Escape jumps straight into the game, whatever controllers have been assigned so
                 // far.
@@ -222,9 +222,9 @@ namespace GravityFighters
                     }
                     if (q) 
                    {
-                        myShip[cN].ControllerAssigned = true;
-                        myShip[cN].Controller = 4;
-                        cN++;
+                        myShip[NextShipToAssign].ControllerAssigned = true;
+                        myShip[NextShipToAssign].Controller = 4;
+                        NextShipToAssign++;
                    }
                 }
                 if (keyState.IsKeyDown(Keys.I) && previousKeyboardState.IsKeyUp(Keys.I))
@@ -236,9 +236,9 @@ namespace GravityFighters
                     }
                     if (q) 
                     {
-                        myShip[cN].ControllerAssigned = true;
-                        myShip[cN].Controller = 5;
-                        cN++; 
+                        myShip[NextShipToAssign].ControllerAssigned = true;
+                        myShip[NextShipToAssign].Controller = 5;
+                        NextShipToAssign++; 
                     }
                 }
                 // JustPressedButton blocks repeats until CheckIfReleased clears it, so a held B or
@@ -247,7 +247,7 @@ namespace GravityFighters
                 {
                     PreviousButton = "B";
                     JustPressedButton = true;
-                    cN = 0;
+                    NextShipToAssign = 0;
                     GameState = "ReallyQuit";
                 }
                 if (gamePadState.Buttons.A == ButtonState.Pressed && JustPressedButton == false)
@@ -258,9 +258,9 @@ namespace GravityFighters
                     for (int d = 0; d <= NumberOfPlayers; d++) { if (myShip[d].Controller == b) c = false; }
                     if (c) 
                     {
-                        myShip[cN].ControllerAssigned = true;
-                        myShip[cN].Controller = b;
-                        cN++; 
+                        myShip[NextShipToAssign].ControllerAssigned = true;
+                        myShip[NextShipToAssign].Controller = b;
+                        NextShipToAssign++; 
                     }
                 }
 
@@ -270,12 +270,12 @@ namespace GravityFighters
                 // press on the first of the four passes.
                 previousKeyboardState = keyState;
 
-                // The match starts once cN has passed the last ship index. Resetting cN here means
-                // the next reassignment starts with a full reset.
-                if (cN > NumberOfPlayers) 
+                // The match starts once NextShipToAssign has passed the last ship index. Resetting
+                // it here means the next reassignment starts with a full reset.
+                if (NextShipToAssign > NumberOfPlayers) 
                 {
                     GameState = "GameRunning"; // Begin match once they have all been assigned the control they want
-                    cN = 0;
+                    NextShipToAssign = 0;
                 }
 
                 CheckIfReleased();

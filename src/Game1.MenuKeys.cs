@@ -1405,16 +1405,15 @@ namespace GravityFighters
                         {
                             PreviousButton = "Start";
                             JustPressedButton = true;
-                            // Here "safe" is true when a profile with the same name already
-                            // exists, and in that case nothing is added. A new profile starts with
-                            // colour 0.
-                            bool safe = false;
+                            // A profile whose name already exists is not added again. A new
+                            // profile starts with colour 0.
+                            bool exists = false;
                             for (int j = 0; j < Profiles.Count; j++)
                             {
                                 if (TempName == Profiles[j].Name)
-                                    safe = true;
+                                    exists = true;
                             }
-                            if (!safe)
+                            if (!exists)
                                 Profiles.Add(new Ship(TempName, 0));
                             // The name buffer and letter are reset after both saving and
                             // rejecting, so the next entry starts from an empty name at 'A'.
@@ -1535,14 +1534,14 @@ namespace GravityFighters
                 // long.
                 if (state.IsKeyDown(Keys.Space) && previousKeyboardState.IsKeyUp(Keys.Space))
                 {
-                    bool safe = false;
+                    bool exists = false;
                     for (int i = 0; i < Profiles.Count; i++)
                     {
                         if (TempName + (char)ASCII_CODE == Profiles[i].Name)
-                            safe = true;
+                            exists = true;
 
                     }
-                    if (!safe)
+                    if (!exists)
                         Profiles.Add(new Ship(TempName + (char)ASCII_CODE, 0));
                     TempName = "";
                     ASCII_CODE = 65;

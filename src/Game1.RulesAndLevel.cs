@@ -462,7 +462,7 @@ namespace GravityFighters
 
             // Resets the controller assignment index before GameState hands over to controller
             // setup.
-            cN = 0;
+            NextShipToAssign = 0;
             GameState = "AssignControllers"; //assign controllers
 
         }
@@ -754,13 +754,13 @@ namespace GravityFighters
                 {
                     for (int j = (myExplosions[t].getY() / CollisionMatrixScale) - myExplosions[t].radius / CollisionMatrixScale; j < (myExplosions[t].getY() / CollisionMatrixScale) + myExplosions[t].radius / CollisionMatrixScale; j++)
                     {
-                        float cRadius = i - myExplosions[t].getX() / CollisionMatrixScale;
+                        float cdX = i - myExplosions[t].getX() / CollisionMatrixScale;
                         float cdY = j - myExplosions[t].getY() / CollisionMatrixScale;
 
                         // Only cells inside 90% of the scaled radius are cleared. This keeps the
                         // carved area slightly smaller than the crater sprite drawn at full
                         // radius.
-                        if (Math.Sqrt(cRadius * cRadius + cdY * cdY) < (myExplosions[t].radius / CollisionMatrixScale) * 0.9f)
+                        if (Math.Sqrt(cdX * cdX + cdY * cdY) < (myExplosions[t].radius / CollisionMatrixScale) * 0.9f)
                         {
                             craterPosition = new Vector2(myExplosions[t].getX() / CollisionMatrixScale, myExplosions[t].getY() / CollisionMatrixScale);
                             craterRotation = 0;

@@ -23,7 +23,7 @@ namespace GravityFighters
 
         public void UpdateMainGame()
         {
-            cN = 0;
+            NextShipToAssign = 0;
 
             BaseFlashCounter++;
             if (BaseFlashCounter > 40)
@@ -165,8 +165,8 @@ namespace GravityFighters
             {
                 // Presents are updated only in the first player's pass, so each present runs
                 // one update per frame, with that player's message list.
-                if (i == 0) foreach (Present presents in myPresents)
-                    presents.Update(ref myShip, NumberOfPlayers, ref ColDetect, CollisionMatrixScale, ref myShip[i].myTextMessages);
+                if (i == 0) foreach (Present present in myPresents)
+                    present.Update(ref myShip, NumberOfPlayers, ref ColDetect, CollisionMatrixScale, ref myShip[i].myTextMessages);
 
                 if (myShip[i] != null)
                     if (myShip[i].Lives >= 0)

@@ -60,7 +60,7 @@ namespace GravityFighters
 
 
 
-        int cN;
+        int NextShipToAssign;
         float GlobalScaling = 1.00f;
 
         bool firstTime = true;
@@ -90,7 +90,7 @@ namespace GravityFighters
         Level ShipWreck;
         Level Caves;
         Level Snowy;
-        Level SkyDive;
+        Level Motherboard;
         Level testLevel;
 
         SoundEffect ShotGunSound;
@@ -262,10 +262,10 @@ namespace GravityFighters
             Snowy.Credits.Add("Music by Nils Ek");
 
 
-            SkyDive = new Level("Motherboard", "MotherboardUndestructable", "MotherboardBackground", "MotherboardContent", "RedDoors", "", "CaptureTheFlag", "MotherboardContent3p", "MotherboardLoading");
-            SkyDive.Credits.Add("Credits for Motherboard");
-            SkyDive.Credits.Add("Graphics by Anders Berg");
-            SkyDive.Credits.Add("Music by Karl Dahl (Tonefox of QRS)");
+            Motherboard = new Level("Motherboard", "MotherboardUndestructable", "MotherboardBackground", "MotherboardContent", "RedDoors", "", "CaptureTheFlag", "MotherboardContent3p", "MotherboardLoading");
+            Motherboard.Credits.Add("Credits for Motherboard");
+            Motherboard.Credits.Add("Graphics by Anders Berg");
+            Motherboard.Credits.Add("Music by Karl Dahl (Tonefox of QRS)");
 
  
             testLevel = new Level("collisionbig", "undestructable", "Background", "Content", "Shadows", "Snow", "", "Content", "SkydiveLoading" );
@@ -330,7 +330,7 @@ namespace GravityFighters
             // Only these four maps go into AllMaps; testLevel is built in the constructor but
             // never added here.
             AllMaps.Add(Caves);
-            AllMaps.Add(SkyDive);
+            AllMaps.Add(Motherboard);
             AllMaps.Add(Snowy);
             AllMaps.Add(ShipWreck);
 

@@ -341,8 +341,8 @@ namespace GravityFighters
         /// </summary>
         public void FillCollisionMatrix()
         {
-            float n;
-            float f;
+            float dyLeft;
+            float dxLeft;
 
             
 
@@ -351,21 +351,21 @@ namespace GravityFighters
 
 
 
-            f = FrontX - RearLeftX;
-            n = FrontY - RearLeftY;
+            dxLeft = FrontX - RearLeftX;
+            dyLeft = FrontY - RearLeftY;
 
 
 
-            float f2 = FrontX - RearRightX;
-            float n3 = FrontY - RearRightY;
+            float dxRight = FrontX - RearRightX;
+            float dyRight = FrontY - RearRightY;
 
 
-            angle1 = -(float)Math.Atan2(f, -n);
-            angle2 = -(float)Math.Atan2(f2, -n3);
+            angle1 = -(float)Math.Atan2(dxLeft, -dyLeft);
+            angle2 = -(float)Math.Atan2(dxRight, -dyRight);
 
 
         
-            angle1 = -(float)Math.Atan2(f, -n);
+            angle1 = -(float)Math.Atan2(dxLeft, -dyLeft);
             angle2 = angle1 + 0.8530608f;
 
 

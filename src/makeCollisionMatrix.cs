@@ -34,7 +34,7 @@ namespace GravityFighters
 
        public bool MatrixCreated;
 
-       public int a;
+       public int TimesCreated;
 
        private List<Base> BaseListOld;
 
@@ -48,7 +48,7 @@ namespace GravityFighters
            ref Vector2 FlagPosition, ref List<Present> presents, ref Texture2D ContentTexture, 
            int CollisionMatrixScale, ref List<Base> lBaseList, int NumberOfPlayers, ref int WaterStartPos)
        {
-           a++;
+           TimesCreated++;
            Screen = new Rectangle(0, 0, LocalCollisionTexture.Width, LocalCollisionTexture.Height);
            Color[] CollisionMatrixData = new Color[LocalCollisionTexture.Width * LocalCollisionTexture.Height];
            presents.Clear();
