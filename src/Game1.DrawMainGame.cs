@@ -76,9 +76,9 @@ namespace GravityFighters
                 }
 
                 //Snow
-                if (CurrentLevel.effectName == "Snow") snow.Draw(ref spriteBatch, ref snowTexture, new Vector2((float)(myShip[i].ScreenWidth / 2), (float)(myShip[i].ScreenHeight / 2)), screenHeight / 2, screenWidth / 2, ref myShip, NumberOfPlayers);
+                if (CurrentLevel.effectName == "Snow") snow.Draw(ref spriteBatch, ref snowTexture, new Vector2(myShip[i].ScreenWidth / 2, myShip[i].ScreenHeight / 2), screenHeight / 2, screenWidth / 2, ref myShip, NumberOfPlayers);
                 //Bubbles
-                if (CurrentLevel.effectName == "Bubbles") myBubbles.Draw(ref spriteBatch, ref BubbleTexture, new Vector2((float)(myShip[i].ScreenWidth / 2), (float)(myShip[i].ScreenHeight / 2)), screenHeight / 2, screenWidth / 2, ref myShip, NumberOfPlayers);
+                if (CurrentLevel.effectName == "Bubbles") myBubbles.Draw(ref spriteBatch, ref BubbleTexture, new Vector2(myShip[i].ScreenWidth / 2, myShip[i].ScreenHeight / 2), screenHeight / 2, screenWidth / 2, ref myShip, NumberOfPlayers);
 
                 
                 // Player info is drawn separately into each view.
@@ -510,7 +510,7 @@ for (int Explo = 0; Explo < myExplosions.Count; Explo++)
 
         myAnims.Add(new Anim(myExplosions[Explo].getX(), myExplosions[Explo].getY(), 64, 48, 20, ref ExplosionAnim, 0.2f, 0.2f + randomNumber2, 0, "Explosion", false));
         // Pan maps x from 0 to 4096 onto -1 to 1, so x = 2048 plays centred.
-        ExplosionSound.Play((randomNumber2 * 0.7f + 0.1f) * SFXVolume / 1000, 0f, (((float)myExplosions[Explo].getX()) / 4096f) * 2 - 1);
+        ExplosionSound.Play((randomNumber2 * 0.7f + 0.1f) * SFXVolume / 1000, 0f, (myExplosions[Explo].getX() / 4096f) * 2 - 1);
 
     }
     if (myExplosions[Explo].radius == 40)
@@ -520,7 +520,7 @@ for (int Explo = 0; Explo < myExplosions.Count; Explo++)
         float randomNumber2 = (float)random.Next(100) / 100;                    // A random Number from 0 to 0.99
 
         myAnims.Add(new Anim(myExplosions[Explo].getX(), myExplosions[Explo].getY(), 64, 48, 20, ref ExplosionAnim, 0.2f, 2.5f + randomNumber2 * 2, 0, "Explosion", false));
-        ExplosionSound.Play(0.8f * SFXVolume / 100f, 0f, (((float)myExplosions[Explo].getX()) / 4096f) * 2 - 1);
+        ExplosionSound.Play(0.8f * SFXVolume / 100f, 0f, (myExplosions[Explo].getX() / 4096f) * 2 - 1);
     }
     myExplosions.RemoveAt(Explo);
     Explo--;

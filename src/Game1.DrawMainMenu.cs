@@ -139,7 +139,7 @@ namespace GravityFighters
                 }
                 // MusicVolume runs from 0 to 100 and MediaPlayer wants 0 to 1. For example, 75
                 // becomes 0.75.
-                MediaPlayer.Volume = ((float)MusicVolume) / 100f;
+                MediaPlayer.Volume = MusicVolume / 100f;
 
                 // The fade-in steps by 2 each frame. After 127 frames it reaches 254, and the next
                 // step takes it past 255, where it stops.
@@ -182,9 +182,9 @@ namespace GravityFighters
                 // example, a 1280-wide viewport gives 0.667. While introcounter is below 255 it
                 // also sets the grey level of the fade-in.
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -307,9 +307,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
 
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
@@ -435,9 +435,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
 
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
@@ -529,9 +529,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -586,9 +586,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
 
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
@@ -625,9 +625,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -638,7 +638,7 @@ namespace GravityFighters
                 // Kills divided by deaths, times 100, cut to at most four characters. For example,
                 // 3 kills and 4 deaths give "75", and 1 and 3 give "33.3". Zero deaths count as
                 // one, so 3 kills and no deaths give "300".
-                string killDeathPercentage = "" + (((float)Profiles[SelectedItem].TotalKills / (float)Math.Max(1, Profiles[SelectedItem].TotalDeaths)) * 100f);
+                string killDeathPercentage = "" + (((float)Profiles[SelectedItem].TotalKills / Math.Max(1, Profiles[SelectedItem].TotalDeaths)) * 100f);
                 if (killDeathPercentage.Length > 4)
                     killDeathPercentage = killDeathPercentage.Substring(0, 4);
 
@@ -684,9 +684,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -729,9 +729,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -780,9 +780,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), (float)GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 

@@ -457,7 +457,7 @@ namespace GravityFighters
             AddCrater();
             AddCrater(); //damit die Spieler beim ersten Mal auf den Planeten spawnen :)
 
-            MainGameSong = (Song)Content.Load<Song>(CurrentLevel.songName);
+            MainGameSong = Content.Load<Song>(CurrentLevel.songName);
             MediaPlayer.Play(MainGameSong);
 
             // Resets the controller assignment index before GameState hands over to controller

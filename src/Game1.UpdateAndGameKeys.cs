@@ -19,8 +19,6 @@ namespace GravityFighters
     /// </summary>
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-        static System.EventHandler<SaveDeviceEventArgs> f;
-
         public void UpdateMainGame()
         {
             NextShipToAssign = 0;
@@ -186,7 +184,7 @@ namespace GravityFighters
                                     // range gives a pan outside -1..1. Volume scales with
                                     // SFXVolume as a percentage, so at SFXVolume = 50 the shot
                                     // plays at 0.15.
-                                    ShotGunSound.Play(0.3f * SFXVolume / 100, 0, (float)((myShip[i].x / (4096.0f)) * 2.0f - 1.0f));
+                                    ShotGunSound.Play(0.3f * SFXVolume / 100, 0, (myShip[i].x / (4096.0f)) * 2.0f - 1.0f);
                                     myProjectiles.Add(new Projectiles("Bullet", i));
 
                                     if (myProjectiles[myProjectiles.Count - 1] != null)
@@ -199,7 +197,7 @@ namespace GravityFighters
 
                                 if (myShip[i].Stars == 1)
                                 {
-                                    ShotGunSound.Play(0.3f * SFXVolume / 100, 0, (float)((myShip[i].x / (4096.0f)) * 2.0f - 1.0f));
+                                    ShotGunSound.Play(0.3f * SFXVolume / 100, 0, (myShip[i].x / (4096.0f)) * 2.0f - 1.0f);
                                     myProjectiles.Add(new Projectiles("Bullet", i));
 
                                     if (myProjectiles[myProjectiles.Count - 1] != null)
@@ -221,7 +219,7 @@ namespace GravityFighters
 
                                 if (myShip[i].Stars == 2)
                                 {
-                                    ShotGunSound.Play(0.3f * SFXVolume / 100, 0, (float)((myShip[i].x / (4096.0f)) * 2.0f - 1.0f));
+                                    ShotGunSound.Play(0.3f * SFXVolume / 100, 0, (myShip[i].x / (4096.0f)) * 2.0f - 1.0f);
                                     myProjectiles.Add(new Projectiles("Bullet", i));
 
                                     if (myProjectiles[myProjectiles.Count - 1] != null)
@@ -311,7 +309,7 @@ namespace GravityFighters
                                 myShip[i].Missiles--;
 
                                 myProjectiles.Add(new Projectiles("Missile", i));
-                                MissileLaunched.Play(1.0f * SFXVolume / 100, 0, (float)((myShip[i].x / (4096.0f)) * 2.0f - 1.0f));
+                                MissileLaunched.Play(1.0f * SFXVolume / 100, 0, (myShip[i].x / (4096.0f)) * 2.0f - 1.0f);
                                 if (myProjectiles[myProjectiles.Count - 1] != null)
                                 {
                                     myProjectiles[myProjectiles.Count - 1].SetXYvXvY(myShip[i].FrontGunX,
@@ -330,7 +328,7 @@ namespace GravityFighters
                                 myShip[i].HomingMissiles--;
 
                                 myProjectiles.Add(new Projectiles("HomingMissile", i, NumberOfPlayers));
-                                MissileLaunched.Play(1.0f * SFXVolume / 100, 0, (float)((myShip[i].x / (4096.0f)) * 2.0f - 1.0f));
+                                MissileLaunched.Play(1.0f * SFXVolume / 100, 0, (myShip[i].x / (4096.0f)) * 2.0f - 1.0f);
                                 if (myProjectiles[myProjectiles.Count - 1] != null)
                                 {
                                     myProjectiles[myProjectiles.Count - 1].SetXYvXvY(myShip[i].FrontGunX,

@@ -25,8 +25,8 @@ namespace GravityFighters
 
         public Present()
         {
-            x = (int)rndX.Next(100, 4000);
-            y = (int)rndX.Next(100, 4000);
+            x = rndX.Next(100, 4000);
+            y = rndX.Next(100, 4000);
             Position = new Vector2(x, y);
             isdeleted = false;
             // Values 0-24 keep "Bomb" (25%), 25-50 give "Missile" (26%), 51-74 "Star" (24%), 75-99
@@ -56,7 +56,6 @@ namespace GravityFighters
             this.type = type;
             this.x = x;
             this.y = y;
-            Random rndX = new Random();
             Position = new Vector2(x, y);
             isdeleted = false;
         }
@@ -93,7 +92,6 @@ namespace GravityFighters
                     dy = Math.Abs(myShip[i].y - y);
                     if (dx < 30 && dy < 30)
                     {
-                        int TextCount = myShip[i].myTextMessages.Count - 1;
                         isdeleted = true;
                         if (type == "Bomb")
                         {

@@ -97,11 +97,11 @@ namespace GravityFighters
             // gMin is a constant downward drift added every frame on top of vY, so a resting
             // projectile still falls 2 per frame.
             y += vY + gMin;
-            Velocity = (float)Math.Sqrt((double)(vX * vX + (vY + gMin) * (vY + gMin)));
+            Velocity = (float)Math.Sqrt(vX * vX + (vY + gMin) * (vY + gMin));
             vY += Gravity;
 
             // Heading angle with 0 pointing up the screen, used for the rear point below.
-            vDir = -(float)Math.Atan2((double)vX, -(double)(vY + gMin));
+            vDir = -(float)Math.Atan2(vX, -(vY + gMin));
 
             RearCenterX = x + (float)(Math.Sin(vDir)) * 10;
             RearCenterY = y + (float)(Math.Cos(vDir)) * 10;
@@ -163,7 +163,7 @@ namespace GravityFighters
                 hdY = y - myShip[Closest].y;
                 // Angle from the missile toward the target in the same convention Accelerate
                 // expects once negated.
-                hDir = (float)Math.Atan2(-(double)hdX, (double)hdY);
+                hDir = (float)Math.Atan2(-hdX, hdY);
 
                 // Steering starts after 20 frames so the missile first clears its launcher.
                 if (LifeTime > 20)
@@ -181,7 +181,7 @@ namespace GravityFighters
             dY = 0;
             // speed is multiplied by the square root of 2: speed 8 gives a push of about 11.3 per
             // frame before the vMax clamp.
-            dTotal = (float)Math.Sqrt((double)(speed * speed + speed * speed));
+            dTotal = (float)Math.Sqrt(speed * speed + speed * speed);
             dX = -(float)(dTotal * Math.Sin(dir));
             dY = -(float)(dTotal * Math.Cos(dir));
 
@@ -209,7 +209,7 @@ namespace GravityFighters
 
                     float dx = myShip[i].x - myShip[i - 1].x;
                     float dy = myShip[i].y - myShip[i - 1].y;
-                    float distactual = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float distactual = (float)Math.Sqrt(dx * dx + dy * dy);
 
 
 
@@ -231,11 +231,11 @@ namespace GravityFighters
                 {
                     float dx = myShip[0].x - myShip[1].x;
                     float dy = myShip[0].y - myShip[1].y;
-                    float Dist1 = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float Dist1 = (float)Math.Sqrt(dx * dx + dy * dy);
 
                     float dx1 = myShip[0].x - myShip[2].x;
                     float dy1 = myShip[0].y - myShip[2].y;
-                    float Dist2 = (float)Math.Sqrt((double)(dx1 * dx1 + dy1 * dy1));
+                    float Dist2 = (float)Math.Sqrt(dx1 * dx1 + dy1 * dy1);
 
                     // IF THE DISTANCE IS SMALLER FOR FIRST,RETURN THIS
                     if (Dist1 < Dist2) ClosestShip = 1;
@@ -247,11 +247,11 @@ namespace GravityFighters
                 {
                     float dx = myShip[1].x - myShip[2].x;
                     float dy = myShip[1].y - myShip[2].y;
-                    float Dist1 = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float Dist1 = (float)Math.Sqrt(dx * dx + dy * dy);
 
                     float dx1 = myShip[1].x - myShip[0].x;
                     float dy1 = myShip[1].y - myShip[0].y;
-                    float Dist2 = (float)Math.Sqrt((double)(dx1 * dx1 + dy1 * dy1));
+                    float Dist2 = (float)Math.Sqrt(dx1 * dx1 + dy1 * dy1);
 
                     // IF THE DISTANCE IS SMALLER FOR FIRST,RETURN THIS
                     if (Dist1 < Dist2) ClosestShip = 2;
@@ -261,11 +261,11 @@ namespace GravityFighters
                 {
                     float dx = myShip[2].x - myShip[1].x;
                     float dy = myShip[2].y - myShip[1].y;
-                    float Dist1 = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float Dist1 = (float)Math.Sqrt(dx * dx + dy * dy);
 
                     float dx1 = myShip[2].x - myShip[0].x;
                     float dy1 = myShip[2].y - myShip[0].y;
-                    float Dist2 = (float)Math.Sqrt((double)(dx1 * dx1 + dy1 * dy1));
+                    float Dist2 = (float)Math.Sqrt(dx1 * dx1 + dy1 * dy1);
 
                     // IF THE DISTANCE IS SMALLER FOR FIRST,RETURN THIS
                     if (Dist1 < Dist2) ClosestShip = 1;
@@ -281,11 +281,11 @@ namespace GravityFighters
                 {
                     float dx = myShip[0].x - myShip[1].x;
                     float dy = myShip[0].y - myShip[1].y;
-                    float Dist1 = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float Dist1 = (float)Math.Sqrt(dx * dx + dy * dy);
 
                     float dx1 = myShip[0].x - myShip[3].x;
                     float dy1 = myShip[0].y - myShip[3].y;
-                    float Dist2 = (float)Math.Sqrt((double)(dx1 * dx1 + dy1 * dy1));
+                    float Dist2 = (float)Math.Sqrt(dx1 * dx1 + dy1 * dy1);
 
                     // IF THE DISTANCE IS SMALLER FOR FIRST,RETURN THIS
                     if (Dist1 < Dist2) ClosestShip = 1;
@@ -297,11 +297,11 @@ namespace GravityFighters
                 {
                     float dx = myShip[1].x - myShip[0].x;
                     float dy = myShip[1].y - myShip[0].y;
-                    float Dist1 = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float Dist1 = (float)Math.Sqrt(dx * dx + dy * dy);
 
                     float dx1 = myShip[1].x - myShip[2].x;
                     float dy1 = myShip[1].y - myShip[2].y;
-                    float Dist2 = (float)Math.Sqrt((double)(dx1 * dx1 + dy1 * dy1));
+                    float Dist2 = (float)Math.Sqrt(dx1 * dx1 + dy1 * dy1);
 
                     // IF THE DISTANCE IS SMALLER FOR FIRST,RETURN THIS
                     if (Dist1 < Dist2) ClosestShip = 0;
@@ -311,11 +311,11 @@ namespace GravityFighters
                 {
                     float dx = myShip[2].x - myShip[1].x;
                     float dy = myShip[2].y - myShip[1].y;
-                    float Dist1 = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float Dist1 = (float)Math.Sqrt(dx * dx + dy * dy);
 
                     float dx1 = myShip[2].x - myShip[3].x;
                     float dy1 = myShip[2].y - myShip[3].y;
-                    float Dist2 = (float)Math.Sqrt((double)(dx1 * dx1 + dy1 * dy1));
+                    float Dist2 = (float)Math.Sqrt(dx1 * dx1 + dy1 * dy1);
 
                     // IF THE DISTANCE IS SMALLER FOR FIRST,RETURN THIS
                     if (Dist1 < Dist2) ClosestShip = 1;
@@ -325,11 +325,11 @@ namespace GravityFighters
                 {
                     float dx = myShip[3].x - myShip[0].x;
                     float dy = myShip[3].y - myShip[0].y;
-                    float Dist1 = (float)Math.Sqrt((double)(dx * dx + dy * dy));
+                    float Dist1 = (float)Math.Sqrt(dx * dx + dy * dy);
 
                     float dx1 = myShip[3].x - myShip[2].x;
                     float dy1 = myShip[3].y - myShip[2].y;
-                    float Dist2 = (float)Math.Sqrt((double)(dx1 * dx1 + dy1 * dy1));
+                    float Dist2 = (float)Math.Sqrt(dx1 * dx1 + dy1 * dy1);
 
                     // IF THE DISTANCE IS SMALLER FOR FIRST,RETURN THIS
                     if (Dist1 < Dist2) ClosestShip = 0;

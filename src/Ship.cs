@@ -245,7 +245,7 @@ namespace GravityFighters
 
             Dir += Rot;
 
-            Velocity = (float)Math.Sqrt((double)(vX * vX + (vY + gMin) * (vY + gMin)));
+            Velocity = (float)Math.Sqrt(vX * vX + (vY + gMin) * (vY + gMin));
             // Spin decays by about 14 percent per frame.
             Rot = Rot * 0.8565f;
 
@@ -256,7 +256,7 @@ namespace GravityFighters
 
             if(GasDown) Accelerate(0.12f, Dir);
 
-            vDir = -(float)Math.Atan2((double)vX, -(double)(vY + gMin));
+            vDir = -(float)Math.Atan2(vX, -(vY + gMin));
 
             
 
@@ -293,7 +293,7 @@ namespace GravityFighters
             dY += 0.03f;
             
             
-                dTotal = (float)Math.Sqrt((double)(dX*dX+dY*dY));
+                dTotal = (float)Math.Sqrt(dX*dX+dY*dY);
                 dX = -(float)(dTotal * Math.Sin(Dir));
                 dY = -(float)(dTotal * Math.Cos(Dir));
             
@@ -311,7 +311,7 @@ namespace GravityFighters
   
             // As in Projectiles, the push is speed times the square root of 2: 0.12 gives about
             // 0.17.
-            dTotal = (float)Math.Sqrt((double)(speed * speed + speed * speed));
+            dTotal = (float)Math.Sqrt(speed * speed + speed * speed);
             dX = -(float)(dTotal * Math.Sin(dir));
             dY = -(float)(dTotal * Math.Cos(dir));
 
@@ -407,7 +407,7 @@ namespace GravityFighters
                 {
                 dx = x - myShip[CollisionWith].x;
                 dy = y - myShip[CollisionWith].y;
-                dist = (int)Math.Sqrt((double)(dx * dx + dy * dy));
+                dist = (int)Math.Sqrt(dx * dx + dy * dy);
                 if (dist < 20)
                 {
                   
@@ -439,7 +439,7 @@ namespace GravityFighters
                     {
                         dx = x - myShip[i].x;
                         dy = y - myShip[i].y;
-                        dist = (int)Math.Sqrt((double)(dx * dx + dy * dy));
+                        dist = (int)Math.Sqrt(dx * dx + dy * dy);
                         if (dist < 20)
                         {
                             CollisionWith = i;
@@ -462,7 +462,7 @@ namespace GravityFighters
         {
 
 
-            dTotal = (float)Math.Sqrt((double)(speed * speed + speed * speed));
+            dTotal = (float)Math.Sqrt(speed * speed + speed * speed);
             dX = -(float)(dTotal * Math.Sin(dir));
 
 
@@ -479,7 +479,7 @@ namespace GravityFighters
         {
 
 
-            dTotal = (float)Math.Sqrt((double)(speed * speed + speed * speed));
+            dTotal = (float)Math.Sqrt(speed * speed + speed * speed);
 
             dY = -(float)(dTotal * Math.Cos(dir));
 
