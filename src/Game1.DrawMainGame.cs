@@ -147,10 +147,10 @@ namespace GravityFighters
                     float MyX1 = myShip[i].x ;
                     float MyY1 = myShip[i].y ;
 
-                    // Base coordinates are stored at half scale and doubled here to get world
-                    // position, matching the half-size terrain textures drawn at scale 2.
-                    float MyX2 = b1.x * 2;
-                    float MyY2 = b1.y * 2;
+                    // Base coordinates are stored in collision matrix cells and scaled here to get
+                    // world position, as in GameRules and ResetShip.
+                    float MyX2 = b1.x * CollisionMatrixScale;
+                    float MyY2 = b1.y * CollisionMatrixScale;
 
                     float xdist1 = MyX1 - MyX2;
                     float ydist1 = MyY1 - MyY2;
@@ -161,8 +161,8 @@ namespace GravityFighters
                         // BaseFlashCounter alternates the lights: red at 48 px left for values 11
                         // to 19, green at 48 px right for 21 to 29. Values 10, 20, 30 and above
                         // show neither.
-                        if (BaseFlashCounter > 10 && BaseFlashCounter < 20) spriteBatch.Draw(BaseLight, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + b1.x * 2 - 48 -myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + b1.y * 2  - myShip[i].y), new Rectangle(0, 0, BaseLight.Width, BaseLight.Height), new Color(255, 0, 0), 0, new Vector2(BaseLight.Width / 2, BaseLight.Height / 2), 1.0f, SpriteEffects.None, 1.0f);
-                        if (BaseFlashCounter > 20 && BaseFlashCounter < 30) spriteBatch.Draw(BaseLight, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + b1.x * 2 + 48 - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + b1.y * 2 - myShip[i].y), new Rectangle(0, 0, BaseLight.Width, BaseLight.Height), new Color(0, 255, 0), 0, new Vector2(BaseLight.Width / 2, BaseLight.Height / 2), 1.0f, SpriteEffects.None, 1.0f);
+                        if (BaseFlashCounter > 10 && BaseFlashCounter < 20) spriteBatch.Draw(BaseLight, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + b1.x * CollisionMatrixScale - 48 -myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + b1.y * CollisionMatrixScale  - myShip[i].y), new Rectangle(0, 0, BaseLight.Width, BaseLight.Height), new Color(255, 0, 0), 0, new Vector2(BaseLight.Width / 2, BaseLight.Height / 2), 1.0f, SpriteEffects.None, 1.0f);
+                        if (BaseFlashCounter > 20 && BaseFlashCounter < 30) spriteBatch.Draw(BaseLight, new Vector2(myShip[i].ScreenX + myShip[i].ScreenWidth / 2 + b1.x * CollisionMatrixScale + 48 - myShip[i].x, myShip[i].ScreenY + myShip[i].ScreenHeight / 2 + b1.y * CollisionMatrixScale - myShip[i].y), new Rectangle(0, 0, BaseLight.Width, BaseLight.Height), new Color(0, 255, 0), 0, new Vector2(BaseLight.Width / 2, BaseLight.Height / 2), 1.0f, SpriteEffects.None, 1.0f);
                     }
                 }
 
