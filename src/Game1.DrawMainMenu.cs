@@ -10,9 +10,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Xml.Serialization;
-using MicrosoftPlayerIndex = Microsoft.Xna.Framework.PlayerIndex;
-using MicrosoftColor = Microsoft.Xna.Framework.Color;
-using MicrosoftRectangle = Microsoft.Xna.Framework.Rectangle;
 #endregion
 
 namespace GravityFighters
@@ -182,9 +179,9 @@ namespace GravityFighters
                 // example, a 1280-wide viewport gives 0.667. While introcounter is below 255 it
                 // also sets the grey level of the fade-in.
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -307,9 +304,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
 
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
@@ -339,8 +336,8 @@ namespace GravityFighters
                         // Ship and stripe are drawn at the same spot. The stripe has depth 1 and
                         // the ship 0.99, so with FrontToBack sorting the coloured stripe lands on
                         // top. ColorID must be a valid index into ProfileColors.
-                        spriteBatch.Draw(ship, new Vector2((GraphicsDevice.Viewport.Width / 2) - 350 - 100, screenPos2 + (i * listHeight) + 20), new MicrosoftRectangle(0, 0, ship.Width, ship.Height), MicrosoftColor.White, 0.0f, new Vector2(ship.Width / 2, ship.Height / 2), GlobalScaling, SpriteEffects.None, 0.99f);
-                        spriteBatch.Draw(shipstripe, new Vector2((GraphicsDevice.Viewport.Width / 2) - 350 - 100, screenPos2 + (i * listHeight) + 20), new MicrosoftRectangle(0, 0, ship.Width, ship.Height), ProfileColors[Profiles[i].ColorID], 0.0f, new Vector2(ship.Width / 2, ship.Height / 2), GlobalScaling, SpriteEffects.None, 1);
+                        spriteBatch.Draw(ship, new Vector2((GraphicsDevice.Viewport.Width / 2) - 350 - 100, screenPos2 + (i * listHeight) + 20), new Rectangle(0, 0, ship.Width, ship.Height), Color.White, 0.0f, new Vector2(ship.Width / 2, ship.Height / 2), GlobalScaling, SpriteEffects.None, 0.99f);
+                        spriteBatch.Draw(shipstripe, new Vector2((GraphicsDevice.Viewport.Width / 2) - 350 - 100, screenPos2 + (i * listHeight) + 20), new Rectangle(0, 0, ship.Width, ship.Height), ProfileColors[Profiles[i].ColorID], 0.0f, new Vector2(ship.Width / 2, ship.Height / 2), GlobalScaling, SpriteEffects.None, 1);
                     }
                 }
 
@@ -435,9 +432,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
 
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
@@ -529,9 +526,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -586,9 +583,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
 
                 //Draw the snow :D
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
@@ -625,9 +622,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -684,9 +681,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -729,9 +726,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
@@ -780,9 +777,9 @@ namespace GravityFighters
                 menusnow.Update();
 
                 if (introcounter < 255)
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(introcounter, introcounter, introcounter, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 else
-                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new MicrosoftRectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new MicrosoftColor(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(GravityFighter, new Vector2(0, 0), new Rectangle(0, 0, GravityFighter.Width, GravityFighter.Height), new Color(255, 255, 255, 255), 0.0f, new Vector2(0, 0), GraphicsDevice.Viewport.Width / 1920f, SpriteEffects.None, 0.0f);
                 //Draw the snow
                 menusnow.Draw(ref spriteBatch, ref snowTexture, new Vector2(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2), GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
 
