@@ -56,10 +56,10 @@ namespace GravityFighters
             {
                 // On the first call the source is the loaded collisionTexture, because neither
                 // render target holds a map yet. The copy assumes a 4096x4096 map.
-                spriteBatch.Draw(collisionTexture, new Vector2(0, 0), new Rectangle(0, 0, 4096, 4096), Color.White, 0f, new Vector2(0,0), ((1)), SpriteEffects.None, 0f);
+                spriteBatch.Draw(collisionTexture, new Vector2(0, 0), new Rectangle(0, 0, 4096, 4096), Color.White, 0f, new Vector2(0,0), 1, SpriteEffects.None, 0f);
                 firstTime = false;
             }
-            else spriteBatch.Draw(textureRenderTarget, new Vector2(0, 0), new Rectangle(0, 0, 4096, 4096), Color.White, 0f, new Vector2(0, 0), ((1)), SpriteEffects.None, 0f);
+            else spriteBatch.Draw(textureRenderTarget, new Vector2(0, 0), new Rectangle(0, 0, 4096, 4096), Color.White, 0f, new Vector2(0, 0), 1, SpriteEffects.None, 0f);
             
             spriteBatch.End();
            
