@@ -214,13 +214,13 @@ namespace GravityFighters
                 }
                 if (keyState.IsKeyDown(Keys.W) && previousKeyboardState.IsKeyUp(Keys.W))
                 {
-                    bool q = true;
+                    bool controllerFree = true;
                     for (int c = 0; c <= NumberOfPlayers; c++)  // Add players on one by one depending on number expected, and who else is there
                     { 
-                       if (myShip[c].Controller == 4) q = false; 
+                       if (myShip[c].Controller == 4) controllerFree = false; 
                        // if no other player has this controller assigned
                     }
-                    if (q) 
+                    if (controllerFree) 
                    {
                         myShip[NextShipToAssign].ControllerAssigned = true;
                         myShip[NextShipToAssign].Controller = 4;
@@ -229,12 +229,12 @@ namespace GravityFighters
                 }
                 if (keyState.IsKeyDown(Keys.I) && previousKeyboardState.IsKeyUp(Keys.I))
                 {
-                    bool q = true;
+                    bool controllerFree = true;
                     for (int c = 0; c <= NumberOfPlayers; c++) 
                     { 
-                        if (myShip[c].Controller == 5) q = false; 
+                        if (myShip[c].Controller == 5) controllerFree = false; 
                     }
-                    if (q) 
+                    if (controllerFree) 
                     {
                         myShip[NextShipToAssign].ControllerAssigned = true;
                         myShip[NextShipToAssign].Controller = 5;
@@ -252,11 +252,11 @@ namespace GravityFighters
                 }
                 if (gamePadState.Buttons.A == ButtonState.Pressed && JustPressedButton == false)
                 {
-                    bool c = true;
+                    bool controllerFree = true;
                     // Assignment fails when any ship already owns this pad, so one pad cannot
                     // claim two ships.
-                    for (int d = 0; d <= NumberOfPlayers; d++) { if (myShip[d].Controller == b) c = false; }
-                    if (c) 
+                    for (int d = 0; d <= NumberOfPlayers; d++) { if (myShip[d].Controller == b) controllerFree = false; }
+                    if (controllerFree) 
                     {
                         myShip[NextShipToAssign].ControllerAssigned = true;
                         myShip[NextShipToAssign].Controller = b;
