@@ -70,7 +70,7 @@ namespace GravityFighters
 
 
 
-            Microsoft.Xna.Framework.Color brasslight = new Microsoft.Xna.Framework.Color(150, 150, 0);
+            Color brasslight = new Color(150, 150, 0);
 
 
             WaterStartPos = 0;
@@ -150,7 +150,7 @@ namespace GravityFighters
                     // IDs are again 0 to Count-1 with no gaps.
                     Profiles[i].ProfileID = i;
                 }
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
 
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null,null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
@@ -194,10 +194,10 @@ namespace GravityFighters
                     MenuScrollerX += 4;
 
                     //Big title at the top :)
-                    DrawCenteredString(ref scrollerfont, screenPos2 - 80, 1.0f, "-=GRAVITY FIGHTERS=-", Microsoft.Xna.Framework.Color.Yellow, 32);
+                    DrawCenteredString(ref scrollerfont, screenPos2 - 80, 1.0f, "-=GRAVITY FIGHTERS=-", Color.Yellow, 32);
 
                     //Other text
-                    DrawCenteredString(ref font, screenPos2 - 40, 1.0f, "", Microsoft.Xna.Framework.Color.Yellow, 22);
+                    DrawCenteredString(ref font, screenPos2 - 40, 1.0f, "", Color.Yellow, 22);
 
                     //List menu
                     for (int i = 0; i < MainMenu.Count; i++)
@@ -212,10 +212,10 @@ namespace GravityFighters
                             DrawCenteredString(ref font, screenPos2 - 70 + (i * listHeight), 0.9f, MainMenu[i].MenuName + MainMenu[i].subList[MainMenu[i].Selected], brasslight, 16);
 
                         if (SelectedItem == i && flashcounter > flashtime && i != 4)
-                            DrawCenteredString(ref font, screenPos2 - 70 + (i * listHeight), 1.0f, MainMenu[i].MenuName + MainMenu[i].subList[MainMenu[i].Selected], Microsoft.Xna.Framework.Color.Yellow, 16);
+                            DrawCenteredString(ref font, screenPos2 - 70 + (i * listHeight), 1.0f, MainMenu[i].MenuName + MainMenu[i].subList[MainMenu[i].Selected], Color.Yellow, 16);
 
                         if (SelectedItem == i && flashcounter > flashtime && i == 4)
-                            DrawCenteredString(ref font, screenPos2 - 70 + (i * listHeight), 1.0f, MainMenu[i].MenuName + MainMenu[i].subList[MainMenu[i].Selected], Microsoft.Xna.Framework.Color.Yellow, 16);
+                            DrawCenteredString(ref font, screenPos2 - 70 + (i * listHeight), 1.0f, MainMenu[i].MenuName + MainMenu[i].subList[MainMenu[i].Selected], Color.Yellow, 16);
                     }
                 }
                 spriteBatch.End();
@@ -256,7 +256,7 @@ namespace GravityFighters
                 if (introcounter < 255)
                     introcounter += 2;
 
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
 
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
@@ -316,15 +316,15 @@ namespace GravityFighters
                 MenuScrollerX += 4;
 
                 if (MenuState == "Edit Profiles")
-                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 320 - 50, screenPos2 - 160, 1.0f, "(A) Activate, (X) Delete, (Y) Show Stats (START) Create ", Microsoft.Xna.Framework.Color.Yellow);
+                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 320 - 50, screenPos2 - 160, 1.0f, "(A) Activate, (X) Delete, (Y) Show Stats (START) Create ", Color.Yellow);
                 if (MenuState == "Edit Profiles")
-                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 270, screenPos2 - 120, 1.0f, "(LB / RB to change color)", Microsoft.Xna.Framework.Color.Yellow);
+                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 270, screenPos2 - 120, 1.0f, "(LB / RB to change color)", Color.Yellow);
 
                 if (MenuState == "Remove Profiles")
-                    DrawCenteredString(ref font, screenPos2 - 160, 1.0f, "(A) Deactivate ", Microsoft.Xna.Framework.Color.Yellow, 22);
+                    DrawCenteredString(ref font, screenPos2 - 160, 1.0f, "(A) Deactivate ", Color.Yellow, 22);
 
-                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 290, screenPos2 - 40, 1.0f, "PLAYERS IN GAME", Microsoft.Xna.Framework.Color.Yellow);
-                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 370 - 100, screenPos2 - 40, 1.0f, "ALL PLAYERS", Microsoft.Xna.Framework.Color.Yellow);
+                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 290, screenPos2 - 40, 1.0f, "PLAYERS IN GAME", Color.Yellow);
+                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 370 - 100, screenPos2 - 40, 1.0f, "ALL PLAYERS", Color.Yellow);
                 if (Profiles.Count > 0)
                 {
                     for (int i = 0; i < Profiles.Count; i++)
@@ -332,7 +332,7 @@ namespace GravityFighters
                         SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 300 - 100, screenPos2 + (i * listHeight), 0.8f, Profiles[i].Name ?? "", brasslight);
                         if (MenuState == "Edit Profiles")
                             if (SelectedItem == i && flashcounter > flashtime)
-                                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 300 - 100, screenPos2 + (i * listHeight), 1.0f, Profiles[i].Name ?? "", Microsoft.Xna.Framework.Color.Yellow);
+                                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 300 - 100, screenPos2 + (i * listHeight), 1.0f, Profiles[i].Name ?? "", Color.Yellow);
                         // Ship and stripe are drawn at the same spot. The stripe has depth 1 and
                         // the ship 0.99, so with FrontToBack sorting the coloured stripe lands on
                         // top. ColorID must be a valid index into ProfileColors.
@@ -358,7 +358,7 @@ namespace GravityFighters
                     SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 + (i * listHeight), 0.8f, ActiveProfiles[i].Name ?? "", brasslight);
                     if (MenuState == "Remove Profiles")
                         if (SelectedItem == i && flashcounter > flashtime)
-                            SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 + (i * listHeight), 1.0f, ActiveProfiles[i].Name ?? "", Microsoft.Xna.Framework.Color.Yellow);
+                            SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 + (i * listHeight), 1.0f, ActiveProfiles[i].Name ?? "", Color.Yellow);
                 }
                 spriteBatch.End();
                 MenuKeys();
@@ -384,7 +384,7 @@ namespace GravityFighters
                     introcounter += 2;
 
 
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
 
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
@@ -444,15 +444,15 @@ namespace GravityFighters
                 MenuScrollerX += 4;
 
                 if (MenuState == "Edit Maps")
-                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 320 - 150, screenPos2 - 160, 1.0f, "(A) Activate,  (LB / RB) Toggle rounds per match, (Y) Map Credits", Microsoft.Xna.Framework.Color.Yellow);
+                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 320 - 150, screenPos2 - 160, 1.0f, "(A) Activate,  (LB / RB) Toggle rounds per match, (Y) Map Credits", Color.Yellow);
                 if (MenuState == "Edit Maps")
-                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 270, screenPos2 - 120, 1.0f, "Rounds per match: " + RoundsPerMatch, Microsoft.Xna.Framework.Color.Yellow);
+                    SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 270, screenPos2 - 120, 1.0f, "Rounds per match: " + RoundsPerMatch, Color.Yellow);
 
                 if (MenuState == "Remove Maps")
-                    DrawCenteredString(ref font, screenPos2 - 160, 1.0f, "(A) Deactivate", Microsoft.Xna.Framework.Color.Yellow, 22);
+                    DrawCenteredString(ref font, screenPos2 - 160, 1.0f, "(A) Deactivate", Color.Yellow, 22);
 
-                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 - 40, 1.0f, "MAP CYCLE", Microsoft.Xna.Framework.Color.Yellow);
-                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 370 - 30, screenPos2 - 40, 1.0f, "AVAILABLE MAPS", Microsoft.Xna.Framework.Color.Yellow);
+                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 - 40, 1.0f, "MAP CYCLE", Color.Yellow);
+                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 370 - 30, screenPos2 - 40, 1.0f, "AVAILABLE MAPS", Color.Yellow);
                 if (AllMaps.Count > 0)
                 {
                     for (int i = 0; i < AllMaps.Count; i++)
@@ -460,7 +460,7 @@ namespace GravityFighters
                         SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 300 - 100, screenPos2 + (i * listHeight), 0.8f, AllMaps[i].frontTextureName ?? "", brasslight);
                         if (MenuState == "Edit Maps")
                             if (SelectedItem == i && flashcounter > flashtime)
-                                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 300 - 100, screenPos2 + (i * listHeight), 1.0f, AllMaps[i].frontTextureName ?? "", Microsoft.Xna.Framework.Color.Yellow);
+                                SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) - 300 - 100, screenPos2 + (i * listHeight), 1.0f, AllMaps[i].frontTextureName ?? "", Color.Yellow);
                     }
                 }
 
@@ -481,7 +481,7 @@ namespace GravityFighters
                     SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 + (i * listHeight), 0.8f, MapCycle[i].frontTextureName ?? "", brasslight);
                     if (MenuState == "Remove Maps")
                         if (SelectedItem == i && flashcounter > flashtime)
-                            SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 + (i * listHeight), 1.0f, MapCycle[i].frontTextureName ?? "", Microsoft.Xna.Framework.Color.Yellow);
+                            SimpleDrawString(ref font, (GraphicsDevice.Viewport.Width / 2) + 300, screenPos2 + (i * listHeight), 1.0f, MapCycle[i].frontTextureName ?? "", Color.Yellow);
                 }
                 spriteBatch.End();
                 MenuKeys();
@@ -504,7 +504,7 @@ namespace GravityFighters
             {
                 if (introcounter < 255)
                     introcounter += 2;
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
                 if (flashcounter > flashtime * 2)
@@ -536,15 +536,15 @@ namespace GravityFighters
                 MenuScroller();
                 MenuScrollerX += 4;
 
-                DrawCenteredString(ref font, screenPos2 - 40, 1.0f, "Create new profile:", Microsoft.Xna.Framework.Color.Yellow, 22);
-                SimpleDrawString(ref font, (graphics.PreferredBackBufferWidth / 2) - 550, screenPos2 + 0, 1.0f, "Up / Down to change letter, A to add letter, B to remove letter, Start to finish", Microsoft.Xna.Framework.Color.Yellow);
+                DrawCenteredString(ref font, screenPos2 - 40, 1.0f, "Create new profile:", Color.Yellow, 22);
+                SimpleDrawString(ref font, (graphics.PreferredBackBufferWidth / 2) - 550, screenPos2 + 0, 1.0f, "Up / Down to change letter, A to add letter, B to remove letter, Start to finish", Color.Yellow);
 
                 // ASCII_CODE holds the letter currently offered. It blinks after the typed name,
                 // showing while flashcounter is above flashtime / 2.
                 TestChar = (char)ASCII_CODE;
-                SimpleDrawString(ref font, (graphics.PreferredBackBufferWidth / 2) - 200, screenPos2 + 40, 1.0f, TempName, Microsoft.Xna.Framework.Color.Yellow);
+                SimpleDrawString(ref font, (graphics.PreferredBackBufferWidth / 2) - 200, screenPos2 + 40, 1.0f, TempName, Color.Yellow);
                 if (flashcounter > flashtime / 2)
-                    SimpleDrawString(ref font, (graphics.PreferredBackBufferWidth / 2) - 200, screenPos2 + 40, 1.0f, TempName + ((char)ASCII_CODE), Microsoft.Xna.Framework.Color.Yellow);
+                    SimpleDrawString(ref font, (graphics.PreferredBackBufferWidth / 2) - 200, screenPos2 + 40, 1.0f, TempName + ((char)ASCII_CODE), Color.Yellow);
                 spriteBatch.End();
                 MenuKeys();
                 if (LoadingTimer > 0)
@@ -567,7 +567,7 @@ namespace GravityFighters
                 if (introcounter < 255)
                     introcounter += 2;
 
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
                 if (flashcounter > flashtime * 2)
@@ -596,8 +596,8 @@ namespace GravityFighters
 
                 // SelectedItem is used as an index into Profiles here. It has to be a valid index,
                 // which relies on it being left in range by the Edit Profiles screen.
-                DrawCenteredString(ref font, screenPos2 - 40, 1.0f, "Are you sure you want to delete " + Profiles[SelectedItem].Name, Microsoft.Xna.Framework.Color.Yellow, 22);
-                DrawCenteredString(ref font, screenPos2 + 0, 1.0f, "Press A to confirm, press B to cancel", Microsoft.Xna.Framework.Color.Yellow, 22);
+                DrawCenteredString(ref font, screenPos2 - 40, 1.0f, "Are you sure you want to delete " + Profiles[SelectedItem].Name, Color.Yellow, 22);
+                DrawCenteredString(ref font, screenPos2 + 0, 1.0f, "Press A to confirm, press B to cancel", Color.Yellow, 22);
 
                 spriteBatch.End();
                 MenuKeys();
@@ -606,7 +606,7 @@ namespace GravityFighters
             {
                 if (introcounter < 255)
                     introcounter += 2;
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
                 if (flashcounter > flashtime * 2)
@@ -639,11 +639,11 @@ namespace GravityFighters
                 if (killDeathPercentage.Length > 4)
                     killDeathPercentage = killDeathPercentage.Substring(0, 4);
 
-                SimpleDrawString(ref scrollerfont,  graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 100, 1.0f, "STATS FOR " + Profiles[SelectedItem].Name, Microsoft.Xna.Framework.Color.Yellow);   
-                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 160, 1.0f, "Rounds Won: " + Profiles[SelectedItem].TotalRoundsWon, Microsoft.Xna.Framework.Color.Yellow);
-                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 200, 1.0f, "Rounds Played: " + Profiles[SelectedItem].TotalRoundsPlayed, Microsoft.Xna.Framework.Color.Yellow);
-                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 240, 1.0f, "Kills / Deaths: " + Profiles[SelectedItem].TotalKills + " / " + Profiles[SelectedItem].TotalDeaths + " (" + killDeathPercentage + "%)", Microsoft.Xna.Framework.Color.Yellow);
-                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 280, 1.0f, "Matches / Tournaments won: " + Profiles[SelectedItem].TotalMatchesWon, Microsoft.Xna.Framework.Color.Yellow);
+                SimpleDrawString(ref scrollerfont,  graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 100, 1.0f, "STATS FOR " + Profiles[SelectedItem].Name, Color.Yellow);   
+                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 160, 1.0f, "Rounds Won: " + Profiles[SelectedItem].TotalRoundsWon, Color.Yellow);
+                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 200, 1.0f, "Rounds Played: " + Profiles[SelectedItem].TotalRoundsPlayed, Color.Yellow);
+                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 240, 1.0f, "Kills / Deaths: " + Profiles[SelectedItem].TotalKills + " / " + Profiles[SelectedItem].TotalDeaths + " (" + killDeathPercentage + "%)", Color.Yellow);
+                SimpleDrawString(ref font, graphics.PreferredBackBufferWidth / 2 - 200, screenPos2 + 280, 1.0f, "Matches / Tournaments won: " + Profiles[SelectedItem].TotalMatchesWon, Color.Yellow);
                 spriteBatch.End();
                 MenuKeys();
 
@@ -665,7 +665,7 @@ namespace GravityFighters
                 credits.Add("Visit www.fonts.example for more info");
                 credits.Add("The explosion animation was made by Blastworks Studio:");
                 credits.Add("http://blastworks.example/blog ");
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
                 if (flashcounter > flashtime * 2)
@@ -696,9 +696,9 @@ namespace GravityFighters
                 for (int i = 0; i < credits.Count; i++)
                 {
                     if (i == 0)
-                        DrawCenteredString(ref scrollerfont, screenPos2 + 120 + (i * 40), 1.0f, credits[i], Microsoft.Xna.Framework.Color.Yellow, 36);
+                        DrawCenteredString(ref scrollerfont, screenPos2 + 120 + (i * 40), 1.0f, credits[i], Color.Yellow, 36);
                     if (i > 0)
-                        DrawCenteredString(ref font, screenPos2 + 140 + (i * 40), 1.0f, credits[i], Microsoft.Xna.Framework.Color.Yellow, 20);
+                        DrawCenteredString(ref font, screenPos2 + 140 + (i * 40), 1.0f, credits[i], Color.Yellow, 20);
                 }
 
                 spriteBatch.End();
@@ -710,7 +710,7 @@ namespace GravityFighters
                 if (introcounter < 255)
                     introcounter += 2;
 
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
                 if (flashcounter > flashtime * 2)
@@ -741,9 +741,9 @@ namespace GravityFighters
                 for (int i = 0; i < AllMaps[SelectedItem].Credits.Count; i++)
                 {
                     if (i == 0)
-                        DrawCenteredString(ref scrollerfont, screenPos2 + 120 + (i * 40), 1.0f, AllMaps[SelectedItem].Credits[i], Microsoft.Xna.Framework.Color.Yellow, 30);
+                        DrawCenteredString(ref scrollerfont, screenPos2 + 120 + (i * 40), 1.0f, AllMaps[SelectedItem].Credits[i], Color.Yellow, 30);
                     if (i > 0)
-                        DrawCenteredString(ref font, screenPos2 + 140 + (i * 40), 1.0f, AllMaps[SelectedItem].Credits[i], Microsoft.Xna.Framework.Color.Yellow, 20);
+                        DrawCenteredString(ref font, screenPos2 + 140 + (i * 40), 1.0f, AllMaps[SelectedItem].Credits[i], Color.Yellow, 20);
                 }
 
                 spriteBatch.End();
@@ -759,7 +759,7 @@ namespace GravityFighters
 
                 if (introcounter < 255)
                     introcounter += 2;
-                GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+                GraphicsDevice.Clear(Color.Black);
 
                 spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null, cam.get_transformation(GraphicsDevice));
                 flashcounter++;
@@ -787,7 +787,7 @@ namespace GravityFighters
                 MenuScroller();
                 MenuScrollerX += 4;
 
-                DrawCenteredString(ref font, screenPos2 + 240, 1.0f, "Create and activate at least two profiles", Microsoft.Xna.Framework.Color.Yellow, 20);
+                DrawCenteredString(ref font, screenPos2 + 240, 1.0f, "Create and activate at least two profiles", Color.Yellow, 20);
                 spriteBatch.End();
                 MenuKeys();
             }
